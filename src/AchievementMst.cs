@@ -1,0 +1,29 @@
+using UnityEngine;
+
+// MasterDataを格納するだけの空クラス
+
+public class AchievementMst : MonoBehaviour{
+    /// <summary>
+    /// Master data row; each text comes as a Jp and En pair, one per language.
+    /// </summary>
+    public int id;
+    public RewardType rewardType;
+    public int rewardValue;
+    public AchieveType achieveType;
+    public int achieveValue;
+    public string achieveGuideJp;
+    public string achieveGuideEn;
+
+    public AchievementMst(int id, RewardType rewardType, int rewardValue, AchieveType achieveType, int achieveValue , string missionGuideJp, string missionGuideEn )
+    {
+        this.id = id;
+        this.rewardType = rewardType;
+        this.rewardValue = rewardValue;
+        this.achieveType = achieveType;
+        this.achieveValue = achieveValue;
+
+        // The mission-named parameters fill the achieve guide fields.
+        this.achieveGuideJp = missionGuideJp;
+        this.achieveGuideEn = missionGuideEn;
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace JALNEDOR.Ad {
+[System.Serializable]
+public class AdInformation {
+    public AdParameter[] adList;
+
+    public AdInformation() { }
+    public AdInformation(AdParameter[] adList) {
+        this.adList = adList;
+    }
+}
+}
