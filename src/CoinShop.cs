@@ -10,7 +10,7 @@ public class CoinShop : ItemShopBase
 	{
 		// The slot index doubles as the coin product id, so slot order must match the enum order.
 		this.billingProductId = (CoinShopManager.CoinProductId)index;
-		if (Language.NowLanguage == Language.Type.Japanese)
+		if (Language.NowLanguage == Language.LANGUAGE.Japanese)
 		{
 			// Coin prices are shown without a currency sign.
 			this.priceString = string.Empty;

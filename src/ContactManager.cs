@@ -20,7 +20,7 @@ public class ContactManager : ContactManagerBase
         {
             // Only Japanese gets Japanese text. Every other language falls back to English, and
             // the other properties here follow the same rule.
-            if (Language.NowLanguage == LanguageType.Japanese)
+            if (Language.NowLanguage == Language.LANGUAGE.Japanese)
             {
                 // Each pair holds a category label and its prompt text. A new array is built on
                 // every read. Keep the Japanese and English lists the same length and order.
@@ -58,7 +58,7 @@ public class ContactManager : ContactManagerBase
     {
         get
         {
-            if (Language.NowLanguage == LanguageType.Japanese)
+            if (Language.NowLanguage == Language.LANGUAGE.Japanese)
             {
                 return "お問い合わせ";
             }
@@ -73,7 +73,7 @@ public class ContactManager : ContactManagerBase
     {
         get
         {
-            if (Language.NowLanguage == LanguageType.Japanese)
+            if (Language.NowLanguage == Language.LANGUAGE.Japanese)
             {
                 return "※未反映商品のお客様は\n購入した商品の再タップをお試しください。";
             }
@@ -88,7 +88,7 @@ public class ContactManager : ContactManagerBase
     {
         get
         {
-            if (Language.NowLanguage == LanguageType.Japanese)
+            if (Language.NowLanguage == Language.LANGUAGE.Japanese)
             {
                 return "Gmailアドレスを入力してください！";
             }
@@ -103,7 +103,7 @@ public class ContactManager : ContactManagerBase
     {
         get
         {
-            if (Language.NowLanguage == LanguageType.Japanese)
+            if (Language.NowLanguage == Language.LANGUAGE.Japanese)
             {
                 return "例:etc@gmail.com";
             }
@@ -118,7 +118,7 @@ public class ContactManager : ContactManagerBase
     {
         get
         {
-            if (Language.NowLanguage == LanguageType.Japanese)
+            if (Language.NowLanguage == Language.LANGUAGE.Japanese)
             {
                 return "--------- 以下の内容はそのままで ---------";
             }

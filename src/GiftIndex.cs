@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 using JALNEDOR;
+using Json = JALNEDOR.Json;
 
 public class GiftIndex : MonoBehaviour {
 	[SerializeField] public Text textLabel;

@@ -124,7 +124,7 @@ public class LocalNotificationController : MonoBehaviour
         };
 
         string buildAppName = AppTitleJP;
-        if (Language.NowLanguage == LanguageType.Japanese)
+        if (Language.NowLanguage == Language.LANGUAGE.Japanese)
         {
             buildAppName = AppTitleJP;
         }
@@ -150,7 +150,7 @@ public class LocalNotificationController : MonoBehaviour
                 //	ユーザの選択した言語に合わせ、タイトルとメッセージを選択
                 string body = string.Empty;
                 string title = string.Empty;
-                if (Language.NowLanguage == LanguageType.Japanese)
+                if (Language.NowLanguage == Language.LANGUAGE.Japanese)
                 {
                     title = item.titleJP;
                     body = item.messageJP;

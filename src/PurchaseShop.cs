@@ -10,7 +10,7 @@ public class PurchaseShop : ItemShopBase
 		// The slot index is cast straight to the billing product id, so slot order must match the
 		// enum order.
 		this.billingProductId = (PurchaseShopManager.BillingProductId)index;
-		if (Language.NowLanguage == Language.Type.Japanese)
+		if (Language.NowLanguage == Language.LANGUAGE.Japanese)
 		{
 			priceString = "￥";
 			bonusString = " 個\nお得!";

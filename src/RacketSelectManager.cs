@@ -69,6 +69,10 @@ public class RacketSelectManager : MonoBehaviour
 
     private void Update()
     {
+        for (int i = 0; i < selectNodes.Count; i++)
+        {
+            selectNodes[i].NodeUpdate();
+        }
         if(countStart == false)
         {
             return;

@@ -12,7 +12,7 @@ public class RacketSet : RacketSetBase
         // The name shown is the racket's skill name, looked up through skillId; any language other
         // than Japanese gets English.
         SkillMst skillMst = MstData.SkillMsts[MstData.SkillMstNumberFromId(racketMst.skillId)];
-        if (Language.NowLanguage == Language.LanguageType.Japanese)
+        if (Language.NowLanguage == Language.LANGUAGE.Japanese)
         {
             racketName.text = skillMst.nameJp;
         }

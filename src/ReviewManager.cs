@@ -138,7 +138,7 @@ public class ReviewManager : MonoBehaviour
 
     private void LanguageSet()
     {
-        if(Language.NowLanguage == Language.SystemLanguage.Jp)
+        if(Language.NowLanguage == Language.LANGUAGE.Japanese)
         {
             secondRateMeesageText.text = secondRateMeesageString;
             secondRateButtonYText.text = secondRateButtonYString;

@@ -124,6 +124,7 @@ public class TitleManager : MonoBehaviour
                 {
                     DateTime now = DateTime.Parse(json.serverDateTime);
                     MainManager.Instance.SaleShopCheckAction(now, specialSaleFlag.gameObject, null);
+                    bonusModeManager.BonusModeSet(now);
                     return;
                 },
                 () =>
@@ -141,6 +142,7 @@ public class TitleManager : MonoBehaviour
 
     private void Update()
     {
+        bonusModeManager.BobuModeManagerUpdate();
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             BackEndDialog();

@@ -1,0 +1,24 @@
+// Stand-in for the Firebase SDK (Firebase.FirebaseApp): the dependency check always answers Available.
+using System.Threading.Tasks;
+
+namespace Firebase
+{
+    public enum DependencyStatus
+    {
+        Available,
+        UnavailableOther,
+    }
+
+    public static class FirebaseApp
+    {
+        public static DependencyStatus CheckDependencies()
+        {
+            return DependencyStatus.Available;
+        }
+
+        public static Task FixDependenciesAsync()
+        {
+            return Task.CompletedTask;
+        }
+    }
+}

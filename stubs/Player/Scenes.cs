@@ -1,0 +1,85 @@
+// The start program's scene list: what a Unity build's scene files would hold, one entry per
+// SceneName in build order, with the root MonoBehaviours of each and, where a job needs it, what
+// the scene file would set (see DESIGN.md, "Scenes, without scene files").
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        Engine.ClearScenes();
+        Engine.RegisterScene("Main", new[]
+        {
+            typeof(MainManager), typeof(ModelInfomation), typeof(AdReward), typeof(AdInterstitial),
+            typeof(LocalNotificationController), typeof(GoogleAnalyticsManager), typeof(AdfurikunMovieNativeAdViewUtility),
+        }, MainSetup);
+        Engine.RegisterScene("Title", new[] { typeof(TitleManager), typeof(SceneChangeButton), typeof(SceneChangeButton), typeof(SceneChangeButton) },
+            roots => MenuButtons(roots, SceneName.FreeBattle, SceneName.Shop, SceneName.Setting));
+        Engine.RegisterScene("Game", new[] { typeof(GameController) });
+        Engine.RegisterScene("FreeBattle", new[] { typeof(FreeBattleManager), typeof(SceneChangeButton) }, roots => MenuButtons(roots, SceneName.Title));
+        Engine.RegisterScene("RacketSelect", new[] { typeof(RacketSelectManager) });
+        Engine.RegisterScene("Shop", new[] { typeof(ShopManager), typeof(SceneChangeButton) }, roots => MenuButtons(roots, SceneName.Title));
+        Engine.RegisterScene("Setting", new[] { typeof(SettingManager), typeof(SceneChangeButton) }, roots => MenuButtons(roots, SceneName.Title));
+        Engine.RegisterScene("Achievement", new[] { typeof(AchievementManager) });
+        Engine.RegisterScene("BattleBoard", Type.EmptyTypes);
+    }
+
+    /// <summary>
+    /// Main holds what lives across scenes: the ad and notification objects sit under MainManager,
+    /// which keeps itself with DontDestroyOnLoad; dialogs start hidden.
+    /// </summary>
+    static void MainSetup(GameObject[] roots)
+    {
+        var main = roots[0].GetComponent<MainManager>();
+        for (int i = 2; i < roots.Length; i++) roots[i].transform.SetParent(main.transform);
+        Hide(main, "communicationFailureDialog", "loadingObject");
+    }
+
+    /// <summary>
+    /// The menu buttons a scene file holds: one SceneChangeButton (with its Button) per target,
+    /// named after it, e.g. "ShopButton", or "TitleButton" for the way back.
+    /// </summary>
+    static void MenuButtons(GameObject[] roots, params SceneName[] targets)
+    {
+        for (int i = 0; i < targets.Length; i++)
+        {
+            GameObject go = roots[roots.Length - targets.Length + i];
+            go.name = targets[i] + "Button";
+            go.AddComponent<Button>();
+            Set(go.GetComponent<SceneChangeButton>(), "sceneName", targets[i]);
+        }
+    }
+
+    /// <summary>Deactivates the objects held in the named fields, as a scene file keeps them hidden.</summary>
+    public static void Hide(Component owner, params string[] fields)
+    {
+        foreach (string f in fields)
+        {
+            object v = Get(owner, f);
+            (v as GameObject ?? (v as Component)?.gameObject)?.SetActive(false);
+        }
+    }
+
+    public static object Get(object owner, string field)
+    {
+        return Field(owner, field).GetValue(owner);
+    }
+
+    public static void Set(object owner, string field, object value)
+    {
+        Field(owner, field).SetValue(owner, value);
+    }
+
+    static FieldInfo Field(object owner, string field)
+    {
+        for (Type t = owner.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) return f;
+        }
+        throw new MissingFieldException(owner.GetType().Name, field);
+    }
+}
