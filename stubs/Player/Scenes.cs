@@ -6,25 +6,43 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
         Engine.ClearScenes();
-        Engine.RegisterScene("Main", new[]
+        Add("Main", MainSetup, typeof(MainManager), typeof(ModelInfomation), typeof(AdReward), typeof(AdInterstitial),
+            typeof(LocalNotificationController), typeof(GoogleAnalyticsManager), typeof(AdfurikunMovieNativeAdViewUtility));
+        Add("Title", roots => { MenuButtons(roots, SceneName.FreeBattle, SceneName.Shop, SceneName.Setting); TitleSetup(roots); },
+            typeof(TitleManager), typeof(SceneChangeButton), typeof(SceneChangeButton), typeof(SceneChangeButton));
+        Add("Game", GameSetup, typeof(GameController));
+        Add("FreeBattle", roots => { MenuButtons(roots, SceneName.Title); FreeBattleSetup(roots); }, typeof(FreeBattleManager), typeof(SceneChangeButton));
+        Add("RacketSelect", RacketSelectSetup, typeof(RacketSelectManager));
+        Add("Shop", roots => { MenuButtons(roots, SceneName.Title); ShopSetup(roots); }, typeof(ShopManager), typeof(SceneChangeButton));
+        Add("Setting", roots => { MenuButtons(roots, SceneName.Title); SettingSetup(roots); }, typeof(SettingManager), typeof(SceneChangeButton));
+        Add("Achievement", AchievementSetup, typeof(AchievementManager));
+        Add("BattleBoard", null);
+    }
+
+    /// <summary>
+    /// Registers a scene. In every scene a dialog (DialogOpenClose) holds its "Frame" and
+    /// "Back Filter" children and starts hidden until it is opened, as the scene files keep them.
+    /// </summary>
+    static void Add(string name, Action<GameObject[]> setup, params Type[] roots)
+    {
+        Engine.RegisterScene(name, roots, objects =>
         {
-            typeof(MainManager), typeof(ModelInfomation), typeof(AdReward), typeof(AdInterstitial),
-            typeof(LocalNotificationController), typeof(GoogleAnalyticsManager), typeof(AdfurikunMovieNativeAdViewUtility),
-        }, MainSetup);
-        Engine.RegisterScene("Title", new[] { typeof(TitleManager), typeof(SceneChangeButton), typeof(SceneChangeButton), typeof(SceneChangeButton) },
-            roots => MenuButtons(roots, SceneName.FreeBattle, SceneName.Shop, SceneName.Setting));
-        Engine.RegisterScene("Game", new[] { typeof(GameController) });
-        Engine.RegisterScene("FreeBattle", new[] { typeof(FreeBattleManager), typeof(SceneChangeButton) }, roots => MenuButtons(roots, SceneName.Title));
-        Engine.RegisterScene("RacketSelect", new[] { typeof(RacketSelectManager) });
-        Engine.RegisterScene("Shop", new[] { typeof(ShopManager), typeof(SceneChangeButton) }, roots => MenuButtons(roots, SceneName.Title));
-        Engine.RegisterScene("Setting", new[] { typeof(SettingManager), typeof(SceneChangeButton) }, roots => MenuButtons(roots, SceneName.Title));
-        Engine.RegisterScene("Achievement", new[] { typeof(AchievementManager) });
-        Engine.RegisterScene("BattleBoard", Type.EmptyTypes);
+            foreach (GameObject root in objects)
+            {
+                foreach (DialogOpenClose dialog in root.GetComponentsInChildren<DialogOpenClose>(true))
+                {
+                    new GameObject("Frame").transform.SetParent(dialog.transform);
+                    new GameObject("Back Filter").transform.SetParent(dialog.transform);
+                    dialog.gameObject.SetActive(false);
+                }
+            }
+            setup?.Invoke(objects);
+        });
     }
 
     /// <summary>
