@@ -1,4 +1,6 @@
 // Stand-in for Firebase Analytics: every call is logged on standard output, nothing is sent.
+using System.Collections.Generic;
+
 namespace Firebase.Analytics
 {
     public static class FirebaseAnalytics
@@ -7,6 +9,7 @@ namespace Firebase.Analytics
         public const string EventLogin = "login";
 
         public static string UserId { get; private set; }
+        public static readonly List<string> LoggedEvents = new List<string>();
 
         public static void SetAnalyticsCollectionEnabled(bool enabled)
         {
@@ -26,6 +29,7 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name)
         {
+            LoggedEvents.Add(name);
             Log("event " + name);
         }
 

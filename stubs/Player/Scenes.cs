@@ -2,6 +2,8 @@
 // SceneName in build order, with the root MonoBehaviours of each and, where a job needs it, what
 // the scene file would set (see DESIGN.md, "Scenes, without scene files").
 using System;
+using System.Collections.Generic;
+using JALNEDOR.Ad;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +14,7 @@ public static partial class Scenes
     {
         Engine.ClearScenes();
         Add("Main", MainSetup, typeof(MainManager), typeof(ModelInfomation), typeof(AdReward), typeof(AdInterstitial),
-            typeof(LocalNotificationController), typeof(GoogleAnalyticsManager), typeof(AdfurikunMovieNativeAdViewUtility));
+            typeof(AdBanner), typeof(LocalNotificationController), typeof(GoogleAnalyticsManager), typeof(AdfurikunMovieNativeAdViewUtility));
         Add("Title", roots => { MenuButtons(roots, SceneName.FreeBattle, SceneName.Shop, SceneName.Setting); TitleSetup(roots); },
             typeof(TitleManager), typeof(SceneChangeButton), typeof(SceneChangeButton), typeof(SceneChangeButton));
         Add("Game", GameSetup, typeof(GameController));
@@ -53,7 +55,27 @@ public static partial class Scenes
     {
         var main = roots[0].GetComponent<MainManager>();
         for (int i = 2; i < roots.Length; i++) roots[i].transform.SetParent(main.transform);
+        // ModelInfomation keeps one copy by its tag.
+        roots[1].tag = "ModelInfomation";
         Hide(main, "communicationFailureDialog", "loadingObject");
+        Ads(roots[2].GetComponent<AdReward>(), 1, typeof(AdfurikunMovieNativeAdView));
+        Ads(roots[3].GetComponent<AdInterstitial>(), 0, typeof(AdfurikunMovieNativeAdView));
+        Ads(roots[4].GetComponent<AdBanner>(), 2, typeof(AdMobMediationBannerView));
+    }
+
+    /// <summary>
+    /// An ad object's launcher: its placement (spot), the ad view it shows (type 0 of the ad list)
+    /// and the object that hears its events.
+    /// </summary>
+    public static void Ads(AdEventBase ad, int spot, Type view, string launcherField = "adLauncher")
+    {
+        // Each ad has its own launcher, as in the scene file.
+        var launcher = new GameObject(launcherField).AddComponent<AdLauncher>();
+        launcher.transform.SetParent(ad.transform);
+        Set(ad, launcherField, launcher);
+        Set(launcher, "_spot", spot);
+        ((List<AdViewBase>)Get(launcher, "_adViewList")).Add((AdViewBase)launcher.gameObject.AddComponent(view));
+        ((List<AdEventBase>)Get(launcher, "_adEventList")).Add(ad);
     }
 
     /// <summary>

@@ -7,41 +7,23 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     // ---- art placeholders ----
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; set; }
-        public Rect rect { get; set; }
-    }
+    public class Texture : Object { }
+    public class Sprite : Object { }
     public class Font : Object { }
     public class RuntimeAnimatorController : Object { }
     public class AudioClip : Object
     {
         public float length { get; set; }
     }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
     public class Material : Object
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public Material(Shader shader) { this.shader = shader; }
+        public Material() { }
         public Material(Material source)
         {
-            name = source.name; shader = source.shader; color = source.color;
+            name = source.name; color = source.color;
             foreach (var p in source.textures) textures[p.Key] = p.Value;
         }
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetTexture(string name, Texture value) => textures[name] = value;
@@ -50,35 +32,9 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { }
     }
 
+    // Kept as scene data only; never evaluated by the game.
     [Serializable]
-    public struct Keyframe
-    {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-    }
-
-    [Serializable]
-    public class AnimationCurve
-    {
-        public Keyframe[] keys;
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => Linear(t0, v0, t1, v1);
-        // Piecewise linear between keys.
-        public float Evaluate(float t)
-        {
-            if (keys.Length == 0) return 0;
-            if (t <= keys[0].time) return keys[0].value;
-            for (int i = 1; i < keys.Length; i++)
-                if (t <= keys[i].time)
-                {
-                    var a = keys[i - 1]; var b = keys[i];
-                    return b.time == a.time ? b.value : a.value + (b.value - a.value) * (t - a.time) / (b.time - a.time);
-                }
-            return keys[keys.Length - 1].value;
-        }
-    }
+    public class AnimationCurve { }
 
     // ---- animation ----
     public struct AnimatorStateInfo
@@ -201,23 +157,6 @@ namespace UnityEngine
             if (!bounds.IntersectRay(ray, out float d) || d > maxDistance) return false;
             hit = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = this, normal = -ray.direction };
             return true;
-        }
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(transform.lossyScale, size)));
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public override Bounds bounds
-        {
-            get { var s = Abs(transform.lossyScale); float m = Math.Max(s.x, Math.Max(s.y, s.z)) * radius * 2; return new Bounds(transform.TransformPoint(center), new Vector3(m, m, m)); }
         }
     }
 
@@ -394,15 +333,13 @@ namespace UnityEngine
         {
             get
             {
-                if (own is null) { own = shared is null ? new Material((Shader)null) : new Material(shared); shared = own; }
+                if (own is null) { own = shared is null ? new Material() : new Material(shared); shared = own; }
                 return own;
             }
             set { shared = own = value; }
         }
         public Material[] materials { get => new[] { material }; set => material = value != null && value.Length > 0 ? value[0] : null; }
     }
-
-    public class MeshRenderer : Renderer { }
 
     public class SpriteRenderer : Renderer
     {

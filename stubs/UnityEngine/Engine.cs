@@ -27,7 +27,8 @@ namespace UnityEngine
         public static void ClearScenes() => scenes.Clear();
 
         // Destroys every object (DontDestroyOnLoad ones too) without messages, drops coroutines,
-        // pending loads and input, puts time back to 0 and leaves no scene loaded.
+        // pending loads and input, puts time back to 0 and the screen to 1080x1920, and leaves no
+        // scene loaded. Loaded assets (Resources) and the scene list are kept.
         public static void Reset()
         {
             if (inFrame) throw new InvalidOperationException("Engine.Reset inside a frame");
@@ -36,12 +37,14 @@ namespace UnityEngine
             foreach (var co in coroutines) co.done = true;
             coroutines.Clear(); pendingDestroys.Clear(); pendingLoads.Clear();
             time = unscaledTime = 0; frameCount = 0; timeScale = 1; deltaTime = unscaledDeltaTime = FrameStep;
-            activeScene = -1;
+            activeScene = -1; levelLoadTime = 0;
             Input.Clear();
+            Screen.SetResolution(1080, 1920, true);
             QuitCalled = false;
             OpenedUrls.Clear();
             Exceptions.Clear();
-            suspend = 0;
+            suspend = 0; creatingAsset = 0;
+            EventSystems.EventSystem.current = null;
         }
 
         public static void Step()

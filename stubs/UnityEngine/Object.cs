@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
+        internal static int nextId;
         [NonSerialized] internal int id = ++nextId;
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
@@ -318,7 +318,8 @@ namespace UnityEngine
             if (srcGo is null)
             {
                 var o = original.ShallowClone();
-                o.id = 0;
+                o.id = ++Object.nextId;
+                o.name = original.name + "(Clone)";
                 return o;
             }
 

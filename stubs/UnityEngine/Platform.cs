@@ -19,7 +19,7 @@ namespace UnityEngine
         public static float timeScale
         {
             get => Engine.timeScale;
-            set { if (value < 0) throw new ArgumentException("Time.timeScale is out of range."); Engine.timeScale = value; }
+            set { if (value < 0) Debug.LogError("Time.timeScale is out of range."); else Engine.timeScale = value; }
         }
         public static float time => (float)Engine.time;
         public static float unscaledTime => (float)Engine.unscaledTime;
@@ -55,7 +55,8 @@ namespace UnityEngine
         static bool pressed, pendingDown, pendingUp, down, up, held;
         static Vector3 pointer;
 
-        internal static void Press(float x, float y) { pointer = new Vector3(x, y, 0); pressed = true; pendingDown = true; }
+        // A press while already held only moves the pointer (a drag), without a new Down edge.
+        internal static void Press(float x, float y) { pointer = new Vector3(x, y, 0); if (!pressed) pendingDown = true; pressed = true; }
         internal static void ReleasePointer() { if (pressed || pendingDown) pendingUp = true; pressed = false; }
         internal static void Clear() { pressed = pendingDown = pendingUp = down = up = held = false; pointer = Vector3.zero; }
         internal static void BeginFrame()
@@ -184,8 +185,10 @@ namespace UnityEngine
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e)
         {
+            // One line here; the whole exception is kept in Engine.Exceptions.
             Engine.Exceptions.Add(e);
-            Console.WriteLine("Error: " + e);
+            string at = e.StackTrace?.TrimStart().Split('\n')[0].Trim();
+            Console.WriteLine("Error: " + e.GetType().FullName + ": " + e.Message + (string.IsNullOrEmpty(at) ? "" : " (" + at + ")"));
         }
         public static void LogException(Exception e, Object context) => LogException(e);
         public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
@@ -223,11 +226,6 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
-    }
-
-    public static class Handheld
-    {
-        public static void Vibrate() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -181,25 +181,30 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, null);
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
+        // One asset per path: a ScriptableObject, or a prefab's root GameObject (Load<T> of a
+        // component type gives that component of the prefab).
         public static Object Load(string path, Type type)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            string key = path + "|" + type?.FullName;
-            if (cache.TryGetValue(key, out var hit) && !(hit is null) && !hit.destroyed) return hit;
-            Object asset = Make(path, type);
-            if (!(asset is null)) cache[key] = asset;
-            return asset;
+            if (!cache.TryGetValue(path, out var asset) || asset.destroyed)
+            {
+                asset = Make(path, type);
+                if (asset is null) return null;
+                cache[path] = asset;
+            }
+            if (type == null || type == typeof(Object) || type.IsInstanceOfType(asset)) return asset;
+            return asset is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
         }
 
         static Object Make(string path, Type type)
         {
             Type named = TypeForPath(path);
-            Type t = type == null || type == typeof(Object) ? named : type;
+            Type t = type == null || type == typeof(Object) || type == typeof(GameObject) ? named : type;
             if (t == null) return null;
             if (typeof(ScriptableObject).IsAssignableFrom(t))
             {
                 if (t.IsAbstract && named != null && t.IsAssignableFrom(named)) t = named;
-                if (t.IsAbstract) return null;
+                if (t.IsAbstract || type == typeof(GameObject)) return null;
                 string file = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('/', Path.DirectorySeparatorChar) + ".json");
                 if (!File.Exists(file)) return null;
                 var so = (ScriptableObject)Cloner.New(t);
@@ -209,23 +214,20 @@ namespace UnityEngine
                 Engine.Send(so, "OnEnable");
                 return so;
             }
-            Type comp = typeof(Component).IsAssignableFrom(t) ? t
-                : t == typeof(GameObject) && named != null && typeof(Component).IsAssignableFrom(named) ? named : null;
-            if (comp == null || comp.IsAbstract || typeof(Transform).IsAssignableFrom(comp)) return null;
-            var go = MakePrefab(LastSegment(path), comp, out var c);
-            return t == typeof(GameObject) || type == null || type == typeof(Object) ? go : (Object)c;
+            if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || typeof(Transform).IsAssignableFrom(t)) return null;
+            return MakePrefab(LastSegment(path), t);
         }
 
         // A prefab asset: an object outside every scene (no lifecycle, never found, never
         // destroyed by a load), wired as a scene is within its own hierarchy.
-        static GameObject MakePrefab(string name, Type comp, out Component c)
+        static GameObject MakePrefab(string name, Type comp)
         {
             Engine.creatingAsset++;
             Engine.suspend++;
             try
             {
                 var go = new GameObject(name);
-                c = go.AddComponent(comp);
+                var c = go.AddComponent(comp);
                 if (c is Animator a) a.runtimeAnimatorController = new RuntimeAnimatorController { name = name };
                 var root = go;
                 Wiring.Wire(new[] { c }, (t, held) =>
@@ -280,11 +282,11 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         internal int index;
-        public string name => index >= 0 && index < Engine.scenes.Count ? Engine.scenes[index].name : null;
+        public string name => index >= 0 && index < Engine.scenes.Count ? Engine.scenes[index].name : "";
         public int buildIndex => index;
         public bool isLoaded => index >= 0 && index == Engine.activeScene;
         public bool IsValid() => index >= 0 && index < Engine.scenes.Count;
-        public string path => name == null ? "" : "Assets/Scenes/" + name + ".unity";
+        public string path => name == "" ? "" : "Assets/Scenes/" + name + ".unity";
     }
 
     public static class SceneManager

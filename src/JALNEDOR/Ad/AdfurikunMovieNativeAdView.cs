@@ -40,7 +40,8 @@ namespace JALNEDOR.Ad {
             base.ShowAd(iAdEventArray);
             AdfurikunMovieNativeAdViewUtility.playMovieNativeAdView();
             this.OnAdOpening();
-            // Opening and closed are both reported right after play starts.
+            // Opening, rewarded and closed are all reported right after play starts.
+            this.OnAdRewarded();
             this.OnAdClosed();
         }
 
