@@ -42,7 +42,6 @@ public class AdsAnalyticsTests : GameTest
         NewLaunch();
         StartGame();
         Assert.Equal(100f, AdManager.AdParameter[0].percent);
-        Server.AdList[0]["percent"] = 100;
     }
 
     [Fact]
