@@ -69,10 +69,14 @@ public static partial class Scenes
     /// </summary>
     public static void Ads(AdEventBase ad, int spot, Type view, string launcherField = "adLauncher")
     {
-        // Each ad has its own launcher, as in the scene file.
-        var launcher = new GameObject(launcherField).AddComponent<AdLauncher>();
-        launcher.transform.SetParent(ad.transform);
-        Set(ad, launcherField, launcher);
+        // Each ad has its own launcher, as in the scene file: the wiring shares the first one.
+        var launcher = (AdLauncher)Get(ad, launcherField);
+        if (launcher.transform.parent != ad.transform)
+        {
+            launcher = new GameObject(launcherField).AddComponent<AdLauncher>();
+            launcher.transform.SetParent(ad.transform);
+            Set(ad, launcherField, launcher);
+        }
         Set(launcher, "_spot", spot);
         ((List<AdViewBase>)Get(launcher, "_adViewList")).Add((AdViewBase)launcher.gameObject.AddComponent(view));
         ((List<AdEventBase>)Get(launcher, "_adEventList")).Add(ad);
