@@ -34,7 +34,7 @@ public class PurchaseShopManager : MonoBehaviour, IStoreListener
     };
 
     /// <summary>
-    /// Run once after a successful purchase.
+    /// Run once after the next purchase succeeds; a failed purchase drops it.
     /// </summary>
     public static Action PurchaseSuccessEnd;
 
@@ -126,6 +126,8 @@ public class PurchaseShopManager : MonoBehaviour, IStoreListener
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
+        // 失敗した購入の後処理は次の購入に持ち越さない
+        PurchaseSuccessEnd = null;
         Debug.Log("購入できませんでした : " + product.id + " " + reason);
     }
 }

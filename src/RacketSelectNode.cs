@@ -90,10 +90,12 @@ public class RacketSelectNode : RacketSetBase
         if (tapDownCheck)
         {
             downTimeCount += Time.deltaTime;
-            // Ends the tap after 1 second held even if the finger has not been lifted.
+            // After 1 second held, shows the racket's details and ends the tap even if the finger
+            // has not been lifted.
             if (1f <= downTimeCount)
             {
                 //一秒触っていたなら強制的に終了
+                RacketStatusCheck();
                 DownCheckEnd();
             }
         }

@@ -79,7 +79,6 @@ public class StrengthenDialog : RacketSetBase
         SaveData.SetRacketLevel(racketMst.id, newLevel);
         PlayerPrefs.Save();
         SoundManager.PlaySe(SoundName.Se.SE_RacketStrengthen);
-        statusUpParticle.gameObject.SetActive(false);
         StatusUpParticle particle = Instantiate(statusUpParticle);
         particle.transform.SetParent(statusUpParticle.transform.parent);
         particle.MoveStart(Vector3.zero, levelText.transform.localPosition, 0.5f);

@@ -73,4 +73,18 @@ public class StartTests : GameTest
         Assert.Equal(2, Sent("/BadmintonUser/UpdateUserData"));
         Assert.Equal(2, Sent("/GameHistory/DailyUserData"));
     }
+
+    [Fact]
+    public void ASceneChangeAskedForDuringATransitionIsDropped()
+    {
+        StartGame();
+        Assert.True(Engine.RunUntil(() => !SceneLoader.IsActive, 120));
+        SceneChange.FadeInOut(global::SceneName.Shop);
+        Engine.Step();
+        Assert.True(SceneLoader.IsActive);
+
+        SceneChange.FadeInOut(global::SceneName.Setting);
+        Assert.True(Engine.RunUntil(() => !SceneLoader.IsActive, 120));
+        Assert.Equal("Shop", SceneName);
+    }
 }

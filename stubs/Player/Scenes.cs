@@ -3,6 +3,7 @@
 // the scene file would set (see DESIGN.md, "Scenes, without scene files").
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JALNEDOR.Ad;
 using System.Reflection;
 using UnityEngine;
@@ -55,8 +56,12 @@ public static partial class Scenes
     {
         var main = roots[0].GetComponent<MainManager>();
         for (int i = 2; i < roots.Length; i++) roots[i].transform.SetParent(main.transform);
-        // ModelInfomation keeps one copy by its tag.
+        // ModelInfomation keeps one copy by its tag, and holds a picture of each racket (blank art).
         roots[1].tag = "ModelInfomation";
+        var models = roots[1].GetComponent<ModelInfomation>();
+        Set(models, "racketTextures", MstData.RacketMsts.Select(m => new Texture { name = "racketTexture" + m.id }).ToArray());
+        Set(models, "racketImages", MstData.RacketMsts.Select(m => new Sprite { name = "racketImage" + m.id }).ToArray());
+        Set(models, "racketIcons", MstData.RacketMsts.Select(m => new Sprite { name = "racketIcon" + m.id }).ToArray());
         Hide(main, "communicationFailureDialog", "loadingObject");
         Ads(roots[2].GetComponent<AdReward>(), 1, typeof(AdfurikunMovieNativeAdView));
         Ads(roots[3].GetComponent<AdInterstitial>(), 0, typeof(AdfurikunMovieNativeAdView));
