@@ -77,12 +77,6 @@ public class CoinShopManager : MonoBehaviour
     /// </summary>
     public void MarkingPrice(int shortfall)
     {
-        bool marked = false;
-        for (int i = 0; i < nodes.Count; i++)
-        {
-            bool mark = !marked && 0 < shortfall && shortfall <= PriceTable[i, 1] + PriceTable[i, 2];
-            nodes[i].MarkerSet(mark);
-            marked |= mark;
-        }
+        ItemShopBase.MarkingCovering(nodes, shortfall);
     }
 }

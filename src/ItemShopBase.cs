@@ -64,6 +64,20 @@ public abstract class ItemShopBase : MonoBehaviour
 	}
 
 	/// <summary>
+	/// 足りない数を補える一番安い商品 (並び順の最初) に印を付ける。0で消す.
+	/// </summary>
+	public static void MarkingCovering( System.Collections.Generic.IEnumerable<ItemShopBase> nodes, int shortfall )
+	{
+		bool marked = false;
+		foreach( ItemShopBase node in nodes )
+		{
+			bool mark = !marked && 0 < shortfall && shortfall <= node.getNum + node.bonusNum;
+			node.MarkerSet(mark);
+			marked |= mark;
+		}
+	}
+
+	/// <summary>
 	/// 購入ボタンの処理.
 	/// </summary>
 	public abstract void BuyButton();

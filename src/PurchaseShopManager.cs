@@ -86,13 +86,7 @@ public class PurchaseShopManager : MonoBehaviour, IStoreListener
     /// </summary>
     public void MarkingPrice(int shortfall)
     {
-        bool marked = false;
-        for (int i = 0; i < nodes.Count; i++)
-        {
-            bool mark = !marked && 0 < shortfall && shortfall <= PriceTable[i, 1] + PriceTable[i, 2];
-            nodes[i].MarkerSet(mark);
-            marked |= mark;
-        }
+        ItemShopBase.MarkingCovering(nodes, shortfall);
     }
 
     public void OnInitialized(IStoreController controller)
