@@ -31,6 +31,11 @@ public class LoginBonusManager : MonoBehaviour
 
     public void Initialize()
     {
+        // チュートリアルが終わるまでは渡さない (TutorialSkip とチュートリアル後のタイトルでまた呼ばれる)
+        if (SaveData.TutorialEnd == 0)
+        {
+            return;
+        }
         UserDataManager.Login(json =>
         {
             DateTime now = DateTime.Parse(json.serverDateTime);

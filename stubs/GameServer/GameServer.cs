@@ -1,5 +1,6 @@
 // Stand-in for the game's server: a plain HTTP server on 127.0.0.1 that answers the game's calls
-// (form fields in, JSON out, always with serverDateTime) from what was sent and stored in memory.
+// (form fields in, JSON out, always with serverDateTime) from what was sent and stored in memory
+// (and, when GAMESERVER_STATE_PATH names a file, kept there across restarts).
 // The endpoint handlers are in GameServer.Handlers.cs; Program.cs starts it from the command line.
 using System;
 using System.Collections.Generic;
@@ -94,6 +95,9 @@ public sealed partial class GameServer : IDisposable {
     public string NowText { get { return Now.ToString(DateFormat, CultureInfo.InvariantCulture); } }
     /// <summary>Print one line per request to stdout.</summary>
     public bool LogToConsole { get; set; } = true;
+    /// <summary>A file that keeps the records (users, takeovers, presents) across restarts, so a later start can
+    /// move the clock on and still find them (GAMESERVER_STATE_PATH); null keeps them in memory only.</summary>
+    public string StatePath { get; set; }
 
     public GameServer(int port, string settingsPath = null) {
         Port = port;
@@ -101,6 +105,8 @@ public sealed partial class GameServer : IDisposable {
         var env = Environment.GetEnvironmentVariable("GAMESERVER_CLOCK_OFFSET_HOURS");
         if (!string.IsNullOrEmpty(env) && double.TryParse(env, NumberStyles.Float, CultureInfo.InvariantCulture, out var hours))
             ClockOffset = TimeSpan.FromHours(hours);
+        StatePath = Environment.GetEnvironmentVariable("GAMESERVER_STATE_PATH");
+        LoadState();
         RegisterHandlers();
         _listener.Prefixes.Add(BaseUrl + "/");
     }
@@ -124,6 +130,30 @@ public sealed partial class GameServer : IDisposable {
         if (root["adList"] is JsonArray a) AdList = (JsonArray)a.DeepClone();
         if (root["incentive"] is JsonObject i) Incentive = (JsonObject)i.DeepClone();
         if (root["presents"] is JsonArray p) RegistrationPresents = (JsonArray)p.DeepClone();
+    }
+
+    sealed class State {
+        public List<UserRecord> Users;
+        public List<TakeoverRecord> Takeovers;
+        public List<PresentRecord> Presents;
+        public HashSet<string> IncentiveGiven;
+    }
+
+    static readonly JsonSerializerOptions StateJson = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+
+    void LoadState() {
+        if (string.IsNullOrEmpty(StatePath) || !File.Exists(StatePath)) return;
+        var st = JsonSerializer.Deserialize<State>(File.ReadAllText(StatePath), StateJson);
+        Users.AddRange(st.Users ?? new List<UserRecord>());
+        Takeovers.AddRange(st.Takeovers ?? new List<TakeoverRecord>());
+        Presents.AddRange(st.Presents ?? new List<PresentRecord>());
+        IncentiveGiven.UnionWith(st.IncentiveGiven ?? new HashSet<string>());
+    }
+
+    void SaveState() {
+        if (string.IsNullOrEmpty(StatePath)) return;
+        var st = new State { Users = Users, Takeovers = Takeovers, Presents = Presents, IncentiveGiven = IncentiveGiven };
+        File.WriteAllText(StatePath, JsonSerializer.Serialize(st, StateJson));
     }
 
     public void Start() {
@@ -150,10 +180,13 @@ public sealed partial class GameServer : IDisposable {
 
     /// <summary>Puts a present in the given user's box (the stand-in makes up none).</summary>
     public void AddPresent(string generateId, int itemId, int count, string description) {
-        lock (Gate) Presents.Add(new PresentRecord {
-            Id = Presents.Count + 1, GenerateId = generateId, ItemId = itemId, Count = count,
-            Description = description, Start = NowText,
-        });
+        lock (Gate) {
+            Presents.Add(new PresentRecord {
+                Id = Presents.Count + 1, GenerateId = generateId, ItemId = itemId, Count = count,
+                Description = description, Start = NowText,
+            });
+            SaveState();
+        }
     }
 
     // ---- HTTP plumbing ----
@@ -198,6 +231,7 @@ public sealed partial class GameServer : IDisposable {
                 handler = GameHistory;
             reply = handler != null ? handler(request) : Error(404, "unknown endpoint " + req.Url.AbsolutePath);
             request.Status = reply.Status;
+            SaveState();
         }
         if (LogToConsole)
             Console.WriteLine(req.HttpMethod + " " + path + " " + string.Join(" ", fields.Select(f => f.Key + "=" + f.Value)) + (reply.Status != 200 ? " -> " + reply.Status : ""));

@@ -1,5 +1,7 @@
 // Stand-in for the game's server: the command that starts it. It listens on
 // http://127.0.0.1:PORT/ and serves until stdin closes (when stdin is a pipe), Ctrl+C or SIGTERM.
+// GAMESERVER_CLOCK_OFFSET_HOURS moves its clock on; GAMESERVER_STATE_PATH keeps its records in that
+// file, so a start with the clock moved on still knows the users of the one before.
 using System;
 using System.Globalization;
 using System.IO;

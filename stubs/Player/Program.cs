@@ -4,6 +4,7 @@
 //   Target.Method [args]   call a public method on the active component named by Target (a
 //                          component type, or an object's name where several share a type)
 //   press X Y / release    hold and lift the pointer at screen position X Y
+//   key NAME               press a key for one frame (Escape is Android's back key)
 //   wait S                 run S seconds of game time
 //   screen                 print the active objects of the scene with their texts and toggles
 //   quit                   (or the end of input) OnApplicationPause / OnApplicationQuit, then exit
@@ -58,6 +59,10 @@ public static class Program
                 return;
             case "release":
                 Engine.Release();
+                Engine.Step();
+                return;
+            case "key":
+                Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                 Engine.Step();
                 return;
             case "screen":

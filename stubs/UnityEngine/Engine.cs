@@ -115,6 +115,7 @@ namespace UnityEngine
 
         public static void Press(float x, float y) => Input.Press(x, y);
         public static void Release() => Input.ReleasePointer();
+        public static void PressKey(KeyCode key) => Input.PressKey(key);
 
         // The active scene objects (DontDestroyOnLoad ones included), in creation order.
         public static List<GameObject> LiveObjects()

@@ -49,20 +49,26 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2,
     }
 
-    // The pointer is set by the host (Engine.Press / Engine.Release); touches are never reported.
+    // The pointer and a key press are set by the host (Engine.Press / Engine.Release /
+    // Engine.PressKey); touches are never reported.
     public static class Input
     {
         static bool pressed, pendingDown, pendingUp, down, up, held;
         static Vector3 pointer;
+        static KeyCode pendingKey, keyDown;
+
+        // A key is down for the next frame only (a tap of a button such as Android's back key).
+        internal static void PressKey(KeyCode key) { pendingKey = key; }
 
         // A press while already held only moves the pointer (a drag), without a new Down edge.
         internal static void Press(float x, float y) { pointer = new Vector3(x, y, 0); if (!pressed) pendingDown = true; pressed = true; }
         internal static void ReleasePointer() { if (pressed || pendingDown) pendingUp = true; pressed = false; }
-        internal static void Clear() { pressed = pendingDown = pendingUp = down = up = held = false; pointer = Vector3.zero; }
+        internal static void Clear() { pressed = pendingDown = pendingUp = down = up = held = false; pointer = Vector3.zero; pendingKey = keyDown = KeyCode.None; }
         internal static void BeginFrame()
         {
             down = pendingDown; up = pendingUp; held = pressed;
             pendingDown = pendingUp = false;
+            keyDown = pendingKey; pendingKey = KeyCode.None;
         }
 
         public static Vector3 mousePosition => pointer;
@@ -77,7 +83,7 @@ namespace UnityEngine
         public static bool anyKey => held;
         public static bool anyKeyDown => down;
         public static bool GetKey(KeyCode key) => key == KeyCode.Mouse0 && held;
-        public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 && down;
+        public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 ? down : key != KeyCode.None && key == keyDown;
         public static bool GetKeyUp(KeyCode key) => key == KeyCode.Mouse0 && up;
         public static float GetAxis(string name) => 0f;
         public static Vector3 acceleration => Vector3.zero;
