@@ -78,10 +78,6 @@ public class AchievementSettingTests : GameTest
         SaveData.SetAchievementState(7, 1);
         SaveData.BattleAllCount = 1;
         StartGame();
-        // ModelInfomation's racket icons, which Main's scene file holds and the start program's
-        // MainSetup does not set yet (an empty array throws in GetRacketIcon). Drop this once it does.
-        if (((Sprite[])Field(ModelInfomation.Instance, "racketIcons")).Length == 0)
-            Scenes.Set(ModelInfomation.Instance, "racketIcons", new[] { new Sprite { name = "racket" } });
         Settle();
         Program.Call("TitleManager", "AchieveMove");
         RunUntilScene("Achievement");
