@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The FreeBattle scene: choose a CPU, a match length and a level group, then start the match.
+/// フリーバトルの選択画面：対戦CPU、試合の長さ、レベル帯を選んで試合を始める
 /// </summary>
 public class FreeBattleManager : MonoBehaviour
 {
-    /// <summary>CPUs shown per level group </summary>
+    /// <summary>レベル帯ごとに並べるCPUの数 </summary>
     private const int NodeMaxCount = 10;
 
     private List<FreeEnemySelectNode> enemyNodes = new List<FreeEnemySelectNode>();
@@ -77,7 +77,7 @@ public class FreeBattleManager : MonoBehaviour
 
     private T Clone<T>(T original) where T : Component
     {
-        // The template is active while cloning so copies start active.
+        // ひな形を表示してから複製し、複製が表示された状態で始まるようにする
         original.gameObject.SetActive(true);
         T node = Instantiate(original);
         node.transform.SetParent(original.transform.parent);

@@ -325,7 +325,7 @@ public class ShuttleTrajectoryPrediction : MonoBehaviour
             * (1f - Mathf.Pow(dragn, setN))) / (1f - dragn);
 
         // 重力
-        calcPosY -= ((dragn
+        calcPosY += ((dragn
             * gravity
             * Time.fixedDeltaTime
             * Time.fixedDeltaTime

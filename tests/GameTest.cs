@@ -30,7 +30,11 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.DeleteAll();
         Scenes.Register();
         if (server == null) ServerUp();
-        lock (server.Gate) server.Received.Clear();
+        lock (server.Gate)
+        {
+            server.Received.Clear();
+            server.History.Clear();
+        }
         server.ClockOffset = TimeSpan.Zero;
     }
 

@@ -3,7 +3,111 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+    /// <summary>The layer of the shuttle's touch collider, which the rackets' ray looks for.</summary>
+    const int ShuttleLayer = 8;
+
+    /// <summary>
+    /// Game: the court (serve spots 4 m either side of the net, 1 m up; the two passing points over
+    /// the net; the CPU's home spot), the main camera on CameraMove's object behind player 1,
+    /// looking down the court, and one orthographic UI camera; player 1 is the human, player 2
+    /// the CPU, each racket with its own skill action and stamina gauge; the shuttle carries a
+    /// kinematic Rigidbody and its net collider on its own object and a touch collider on its
+    /// model, on the shuttle layer; the predicted flight drawn with 40 points (2 s, so that it
+    /// reaches the floor); the diamond ring and bonus target templates over the net (the targets
+    /// with their four kinds); the tutorial's four area marks and its own end dialog; what the
+    /// scene keeps hidden until it is shown.
+    /// </summary>
     static void GameSetup(GameObject[] roots)
     {
+        var game = roots[0].GetComponent<GameController>();
+        var player1 = (Racket)Get(game, "player1");
+        var player2 = (Racket)Get(game, "player2");
+        ((Transform)Get(game, "player1ServePos")).position = new Vector3(0, 1, -4);
+        ((Transform)Get(game, "player2ServePos")).position = new Vector3(0, 1, 4);
+        Set(player1, "isPlayer1", true);
+        player2.isCpu = true;
+        Set(player2, "defaultRacketPos", new Vector3(0, 0, 5));
+
+        var passingPoints = new Transform[2];
+        for (int i = 0; i < 2; i++)
+        {
+            passingPoints[i] = (Transform)Get(i == 0 ? player1 : player2, "shuttlePassingPoint");
+            passingPoints[i].SetParent(game.transform, false);
+            passingPoints[i].localPosition = new Vector3(0, 2, 0);
+        }
+        Set(game, "shuttlePassingPoints", passingPoints);
+
+        var cameraMove = (CameraMove)Get(game, "cameraMove");
+        cameraMove.transform.position = new Vector3(0, 2.5f, -7);
+        cameraMove.transform.rotation = Quaternion.Euler(10, 0, 0);
+        var mainCamera = cameraMove.gameObject.AddComponent<Camera>();
+        var canvasCamera = (Camera)Get(player1, "canvasCamera");
+        canvasCamera.transform.SetParent(game.transform, false);
+        canvasCamera.orthographic = true;
+        foreach (Racket racket in new[] { player1, player2 })
+        {
+            Object.DestroyImmediate(((Camera)Get(racket, "mainCamera")).gameObject);
+            Set(racket, "mainCamera", mainCamera);
+            if (racket == player2) Object.DestroyImmediate(((Camera)Get(racket, "canvasCamera")).gameObject);
+            Set(racket, "canvasCamera", canvasCamera);
+            Set(racket, "shuttleLayer", (LayerMask)(1 << ShuttleLayer));
+        }
+        Set(player2, "skillAction", Held<RacketSkillAction>(player2.transform, "skillAction"));
+        Set(player2, "staminaGauge", Held<StaminaGauge>(player2.transform, "staminaGauge"));
+
+        var shuttle = (Shuttle)Get(game, "shuttle");
+        Object.DestroyImmediate(((Rigidbody)Get(shuttle, "myRd")).gameObject);
+        var body = shuttle.gameObject.AddComponent<Rigidbody>();
+        body.isKinematic = true;
+        Set(shuttle, "myRd", body);
+        var netCollider = shuttle.gameObject.AddComponent<Collider>();
+        netCollider.enabled = false;
+        Set(shuttle, "colliders", new[] { netCollider });
+        var model = (Transform)Get(shuttle, "shuttleModel");
+        model.SetParent((Transform)Get(shuttle, "modelParent"), false);
+        model.gameObject.AddComponent<Collider>();
+        model.gameObject.layer = ShuttleLayer;
+
+        Set(Get(game, "trajectoryPrediction"), "positionCountMax", 40);
+        ((DiamondRing)Get(game, "diamondRingOriginal")).transform.localPosition = new Vector3(0, 2, 0);
+        BonusTargets((BonusModePlayManager)Get(game, "bonusModeManager"));
+
+        var tutorial = (TutorialManager)Get(game, "tutorialManager");
+        var marks = new GameObject[4];
+        for (int i = 0; i < marks.Length; i++) marks[i] = Child<Transform>(tutorial, "AreaMark" + (i + 1)).gameObject;
+        Set(tutorial, "sideTutorialClearObje", marks);
+        var endDialog = Child<DialogOpenClose>(tutorial, "tutorialEndDialog");
+        new GameObject("Frame").transform.SetParent(endDialog.transform);
+        new GameObject("Back Filter").transform.SetParent(endDialog.transform);
+        endDialog.gameObject.SetActive(false);
+        Set(tutorial, "tutorialEndDialog", endDialog);
+
+        Hide(game, "targetStage", "bonusResult", "tutorialManager", "bonusModeManager", "pauseDialog");
+        var result = (Result)Get(game, "result");
+        Hide(result, "resultDialog", "medalDialog", "tapFilter", "rewardButton", "hintAdMobDialog", "rewardGetDialog");
+        var playEffect = (PlayEffect)Get(game, "playEffect");
+        Hide(playEffect, "userPoint", "changeEnd", "deuce", "gamePoint", "matchPoint", "gameWonBy", "matchWonBy", "serveChange", "gameStart", "racketHit", "racketHit2");
+        var stageEffect = (StageEffect)Get(game, "stageEffect");
+        Hide(stageEffect, "changeServe", "shuttleIn", "shuttleEnemyIn", "shuttleOut", "shuttleEnemyOut", "shuttleNet", "shuttleEnemyNet");
+    }
+
+    /// <summary>
+    /// The bonus target template: its moving part 3 m above it (2 m over the net for the first
+    /// slot) and one target child per kind (0 to 3), each with its animator and image.
+    /// </summary>
+    static void BonusTargets(BonusModePlayManager manager)
+    {
+        var target = (BonusTargetParent)Get(manager, "bonusTargetParentOriginal");
+        var move = (Animator)Get(target, "moveAnimator");
+        move.transform.localPosition = new Vector3(0, 3, 0);
+        var children = new BonusTargetChild[4];
+        for (int i = 0; i < children.Length; i++)
+        {
+            children[i] = Child<BonusTargetChild>(move, "Target" + i);
+            Set(children[i], "parent", target);
+            Set(children[i], "targetAnimator", Child<Animator>(children[i], "targetAnimator"));
+            Set(children[i], "targetImage", Child<SpriteRenderer>(children[i], "targetImage"));
+        }
+        Set(target, "bonusTargetChildren", children);
     }
 }
