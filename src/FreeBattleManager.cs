@@ -117,11 +117,14 @@ public class FreeBattleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 対戦開始
+    /// 対戦開始：再戦（GameController.SceneReset）と同じく試合を数える
     /// </summary>
     public void GameStart()
     {
         GameController.BattleTypeSet = GameController.BattleType.FreeBattle;
+        SaveData.FreeBattleCount++;
+        SaveData.DailyFreeBattleCount++;
+        SaveData.BattleAllCount++;
         SceneChange.FadeInOut(SceneName.Game);
     }
 }

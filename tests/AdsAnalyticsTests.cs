@@ -103,10 +103,13 @@ public class AdsAnalyticsTests : GameTest
     {
         StartGame();
         var view = Find<AdMobMediationBannerView>();
+        var banner = (GoogleMobileAds.Api.BannerView)Scenes.Get(view, "_bannerView");
         Assert.Equal(AdStatus.Show, view.AdStatus);
+        Assert.True(banner.Visible);
 
         Program.Call("AdBanner", "Close");
         Assert.Equal(AdStatus.None, view.AdStatus);
+        Assert.False(banner.Visible);
     }
 
     [Fact]

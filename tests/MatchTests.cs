@@ -107,6 +107,7 @@ public class MatchTests : GameTest
         Assert.Equal(won ? (lost <= 1 ? 3 : lost <= 3 ? 2 : 1) : 0, SaveData.GetFreeBattleMedal(3));
         Assert.Equal(hits, SaveData.ShuttleHitCount);
         Assert.InRange(SaveData.RallyCountMax, 1, 1000);
+        Assert.Equal((1, 1, 1), (SaveData.FreeBattleCount, SaveData.DailyFreeBattleCount, SaveData.BattleAllCount));
 
         var sent = History("InsertBattleFree", 1).Single();
         Assert.Equal(("3", won ? "0" : "1", "0", getCoin.ToString(), SaveData.Coin.ToString()),
@@ -173,7 +174,7 @@ public class MatchTests : GameTest
         Assert.True(game.pause && Obj(game, "pauseDialog").activeSelf);
         Tap("GameController", "PauseReset");
         RunUntilScene("Game");
-        Assert.Equal((1, 1, 1), (SaveData.FreeBattleCount, SaveData.DailyFreeBattleCount, SaveData.BattleAllCount));
+        Assert.Equal((2, 2, 2), (SaveData.FreeBattleCount, SaveData.DailyFreeBattleCount, SaveData.BattleAllCount));
         Tap("GameController", "RingVideoCancel");
         Tap("GameController", "PauseFreeMove");
         RunUntilScene("FreeBattle");
@@ -195,7 +196,7 @@ public class MatchTests : GameTest
             Tap("GameController", button);
             RunUntilScene(scene);
         }
-        Assert.Equal((3, 3, 3), (SaveData.FreeBattleCount, SaveData.DailyFreeBattleCount, SaveData.BattleAllCount));
+        Assert.Equal((7, 7, 7), (SaveData.FreeBattleCount, SaveData.DailyFreeBattleCount, SaveData.BattleAllCount));
         Assert.Equal(1, SaveData.FreeLastSelectNumber);
         // The interstitial counts each tap while an ad is loaded and shows one at the third.
         Assert.InRange(SaveData.InterstitialCount, 3, 7);

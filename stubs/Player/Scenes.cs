@@ -66,6 +66,8 @@ public static partial class Scenes
         Ads(roots[2].GetComponent<AdReward>(), 1, typeof(AdfurikunMovieNativeAdView));
         Ads(roots[3].GetComponent<AdInterstitial>(), 0, typeof(AdfurikunMovieNativeAdView));
         Ads(roots[4].GetComponent<AdBanner>(), 2, typeof(AdMobMediationBannerView));
+        // The banner's ad unit: AdMob's sample banner unit.
+        Set(roots[4].GetComponentInChildren<AdMobMediationBannerView>(), "_adUnitId", "ca-app-pub-3940256099942544/6300978111");
     }
 
     /// <summary>

@@ -1,19 +1,30 @@
+using GoogleMobileAds.Api;
 using UnityEngine;
 
 namespace JALNEDOR.Ad {
 /// <summary>
-/// The AdMob mediation banner: loads, shows and hides the banner.
+/// The AdMob mediation banner: loads, shows and hides the banner at the top of the screen.
 /// </summary>
 public class AdMobMediationBannerView : AdViewBase {
+    [SerializeField] string _adUnitId = default;
+
+    BannerView _bannerView = default;
+
     public override void LoadAd(IAdEvent[] iAdEventArray) {
         this.AdStatus = AdStatus.Loading;
         base.LoadAd(iAdEventArray);
-        OnAdLoaded();
+        if (_bannerView == null) {
+            _bannerView = new BannerView(_adUnitId, AdSize.Banner, 0, 0);
+            _bannerView.OnAdLoaded += (sender, args) => OnAdLoaded();
+            _bannerView.OnAdFailedToLoad += (sender, args) => OnAdFailedToLoad(args.Message);
+        }
+        _bannerView.LoadAd(new AdRequest());
     }
 
     public override void ShowAd(IAdEvent[] iAdEventArray) {
         this.AdStatus = AdStatus.Show;
         base.ShowAd(iAdEventArray);
+        _bannerView?.Show();
         OnAdOpening();
     }
 
@@ -24,6 +35,7 @@ public class AdMobMediationBannerView : AdViewBase {
 
     public void HideAd() {
         if (this.AdStatus == AdStatus.Show) {
+            _bannerView?.Hide();
             OnAdClosed();
         }
         this.AdStatus = AdStatus.None;
