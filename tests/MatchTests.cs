@@ -100,6 +100,10 @@ public class MatchTests : GameTest
         bool won = score.GetPlayerGameCount(true) == 1;
         var (mine, theirs) = (score.Player1GameScores[0], score.Player2GameScores[0]);
         Assert.True(won ? mine >= 5 && (mine - theirs >= 2 || mine == 30) : theirs >= 5 && (theirs - mine >= 2 || theirs == 30));
+        var panel = ((ResultScore[])Field(Field(game, "result"), "resultScores"))[won ? 0 : 1];
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal((mine.ToString(), theirs.ToString()), (((Text[])Field(panel, "player1ScoreTexts"))[0].text, ((Text[])Field(panel, "player2ScoreTexts"))[0].text));
+        Assert.False(((CanvasGroup[])Field(panel, "scores"))[1].gameObject.activeSelf);
         int getCoin = (8 + (int)(3 * 0.15f)) * score.Player1AllPoint();
         Assert.Equal(coin + getCoin, SaveData.Coin);
         Assert.Equal(getCoin.ToString(), Label(Field(game, "result"), "oldHaveCoin"));

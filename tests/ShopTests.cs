@@ -43,6 +43,23 @@ public class ShopTests : GameTest
         return UnityEngine.Object.FindObjectsOfType<T>().Single(s => Scenes.Get(s, "billingProductId").ToString() == id);
     }
 
+    /// <summary>What the racket details show of a racket: name, level and skill level.</summary>
+    static string Details(int racketId)
+    {
+        RacketMst mst = MstData.RacketMsts[MstData.RacketMstNumberFromId(racketId)];
+        string name = Language.NowLanguage == Language.LANGUAGE.Japanese ? mst.nameJp : mst.nameEn;
+        return name + " Lv." + Math.Max(SaveData.GetRacketLevel(racketId), 1) + " " + Math.Max(SaveData.GetRacketSkillLevel(racketId), 1) + "/10";
+    }
+
+    /// <summary>A tap on a result card's racket: what the details dialog then shows.</summary>
+    static string Opened(RacketStatusCheck check)
+    {
+        check.RacketStatusCheckAction();
+        var details = (RacketDetails)Scenes.Get(check, "racketDetailsDialog");
+        Assert.True(details.gameObject.activeSelf);
+        return string.Join(" ", new[] { "racketNameText", "levelText", "skillLevelText" }.Select(f => ((Text)Scenes.Get(details, f)).text));
+    }
+
     static int[] Skills() => MstData.RacketMsts.Select(m => SaveData.GetRacketSkillLevel(m.id)).ToArray();
 
     [Fact]
@@ -68,6 +85,8 @@ public class ShopTests : GameTest
         Assert.Equal("100", Last("InsertDiamondUse")["useDiamond"]);
         Assert.True(Shown(Part("gachaManager"), "gachaPlayDialog"));
         Assert.True(Shown(Part("gachaManager"), "gachaPlayAnimation"));
+        Assert.Equal(Details(id), Opened((RacketStatusCheck)Part("gachaManager.gachaPlayAnimation.racketStatusCheck")));
+        Program.Call("RacketDetails", "Close");
 
         Program.Call("GachaManager", "GachaOneMorePlay");
         Program.Call("GachaManager", "GachaStart");
@@ -91,8 +110,13 @@ public class ShopTests : GameTest
         Assert.Equal(before.Sum() + 11, Skills().Sum());
         var gacha = Last("InsertGacha");
         Assert.Equal("0", gacha["racketId"]);
-        Assert.Equal(11, gacha["racketIds"].Split(',').Length);
+        int[] ids = gacha["racketIds"].Split(',').Select(e => int.Parse(e.Split('_')[0])).ToArray();
+        Assert.Equal(11, ids.Length);
         Assert.True(Shown(Part("gachaManager"), "elevenGachaPlayAnimation"));
+        var icons = (Image[])Part("gachaManager.elevenGachaPlayAnimation.resultRacketIcons");
+        Assert.Equal(ids.Select(i => "racketImage" + i), icons.Select(i => i.sprite.name));
+        var checks = (RacketStatusCheck[])Part("gachaManager.elevenGachaPlayAnimation.racketStatusCheck");
+        Assert.Equal(ids.Select(Details), checks.Select(Opened));
     }
 
     [Fact]
@@ -178,6 +202,7 @@ public class ShopTests : GameTest
         Assert.Equal(coin + nodes[1].dailyInfo.count, SaveData.Coin);
 
         int racket = nodes[2].dailyInfo.id;
+        Assert.Equal(Details(racket), Opened((RacketStatusCheck)Scenes.Get(nodes[2], "racketStatusCheck")));
         nodes[2].PurchaseCheck();
         Assert.Equal(20, SaveData.Diamond);
         Assert.True(Shown(Slot<PurchaseShop>("dia_2"), "marker"));

@@ -1,5 +1,7 @@
 // The start program's scene list (Scenes.cs): what the Game scene file would hold that its jobs need.
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -14,8 +16,8 @@ public static partial class Scenes
     /// kinematic Rigidbody and its net collider on its own object and a touch collider on its
     /// model, on the shuttle layer; the predicted flight drawn with 40 points (2 s, so that it
     /// reaches the floor); the diamond ring and bonus target templates over the net (the targets
-    /// with their four kinds); the tutorial's four area marks and its own end dialog; what the
-    /// scene keeps hidden until it is shown.
+    /// with their four kinds); the tutorial's four area marks and its own end dialog; the result's
+    /// score panels and medals; what the scene keeps hidden until it is shown.
     /// </summary>
     static void GameSetup(GameObject[] roots)
     {
@@ -84,11 +86,51 @@ public static partial class Scenes
 
         Hide(game, "targetStage", "bonusResult", "tutorialManager", "bonusModeManager", "pauseDialog");
         var result = (Result)Get(game, "result");
+        ResultPanels(result);
         Hide(result, "resultDialog", "medalDialog", "tapFilter", "rewardButton", "hintAdMobDialog", "rewardGetDialog");
         var playEffect = (PlayEffect)Get(game, "playEffect");
         Hide(playEffect, "userPoint", "changeEnd", "deuce", "gamePoint", "matchPoint", "gameWonBy", "matchWonBy", "serveChange", "gameStart", "racketHit", "racketHit2");
         var stageEffect = (StageEffect)Get(game, "stageEffect");
         Hide(stageEffect, "changeServe", "shuttleIn", "shuttleEnemyIn", "shuttleOut", "shuttleEnemyOut", "shuttleNet", "shuttleEnemyNet");
+    }
+
+    /// <summary>
+    /// The result dialog's two score panels (won 0, lost 1), each with a slot per game of the
+    /// longest match (a score for each player) and the games won; the medal dialog's three medals.
+    /// </summary>
+    static void ResultPanels(Result result)
+    {
+        var dialog = (GameObject)Get(result, "resultDialog");
+        int games = MstData.FreeBattleMsts.Max(m => m.gameCount);
+        var panels = new ResultScore[2];
+        for (int p = 0; p < panels.Length; p++)
+        {
+            panels[p] = Child<ResultScore>(dialog.transform, p == 0 ? "winScore" : "loseScore");
+            var slots = new CanvasGroup[games];
+            var player1 = new Text[games];
+            var player2 = new Text[games];
+            for (int i = 0; i < games; i++)
+            {
+                slots[i] = Child<CanvasGroup>(panels[p], "Game" + (i + 1));
+                player1[i] = Child<Text>(slots[i], "player1Score");
+                player2[i] = Child<Text>(slots[i], "player2Score");
+            }
+            Set(panels[p], "scores", slots);
+            Set(panels[p], "player1ScoreTexts", player1);
+            Set(panels[p], "player2ScoreTexts", player2);
+            Set(panels[p], "player1GameCountText", Child<Text>(panels[p], "player1GameCount"));
+            Set(panels[p], "player2GameCountText", Child<Text>(panels[p], "player2GameCount"));
+        }
+        Set(result, "resultScores", panels);
+
+        var medalDialog = (MedalDialog)Get(result, "medalDialog");
+        string[] medals = { "bronze", "silver", "gold" };
+        Set(medalDialog, "medals", medals.Select(m =>
+        {
+            var image = Child<Image>(medalDialog, m);
+            image.sprite = new Sprite { name = m };
+            return image;
+        }).ToArray());
     }
 
     /// <summary>

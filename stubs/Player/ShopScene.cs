@@ -8,7 +8,8 @@ public static partial class Scenes
     /// Shop: one gacha card (gacha id 1) in GachaManager's list; the result cards sit in the
     /// result dialog; a shop slot's bonus text sits on its own panel (hidden when a pack has no
     /// bonus); the daily sale's currency icons (Diamond 0, Coin 1) and sold-out mark; one racket details dialog for
-    /// the scene; dialogs and templates start hidden.
+    /// the scene, which the single draw's card, the daily-sale row and each of the eleven draw's eleven cards open
+    /// through a status check of their own; the coin and diamond labels; dialogs and templates start hidden.
     /// </summary>
     static void ShopSetup(GameObject[] roots)
     {
@@ -38,13 +39,65 @@ public static partial class Scenes
         soldOut.transform.SetParent(daily.transform, false);
         Set(daily, "soldOutObjes", new[] { soldOut });
 
-        var resultCheck = (RacketStatusCheck)Get(Get(gacha, "gachaPlayAnimation"), "racketStatusCheck");
-        SharedDetails(shop, resultCheck, (RacketStatusCheck)Get(daily, "racketStatusCheck"));
+        var card = (GachaPlayAnimation)Get(gacha, "gachaPlayAnimation");
+        var sharedCheck = (RacketStatusCheck)Get(card, "racketStatusCheck");
+        var details = SharedDetails(shop, sharedCheck);
+        Object.DestroyImmediate(sharedCheck.gameObject);
+        Set(card, "racketStatusCheck", StatusCheck(Child<Transform>(card, "racketStatusCheck"), details));
+        Set(daily, "racketStatusCheck", StatusCheck(Child<Transform>(daily, "racketStatusCheck"), details));
+        ElevenCards((ElevenGachaPlayAnimation)Get(gacha, "elevenGachaPlayAnimation"), details);
+        Balances(shop);
+    }
+
+    /// <summary>
+    /// The eleven draw's result: eleven cards, each a racket icon with its status check, and one effect set with a
+    /// rarity effect (three particles, rarity 0 to 2) per card.
+    /// </summary>
+    static void ElevenCards(ElevenGachaPlayAnimation eleven, RacketDetails details)
+    {
+        var icons = new Image[11];
+        var checks = new RacketStatusCheck[icons.Length];
+        var effects = new EffeSet[icons.Length];
+        for (int i = 0; i < icons.Length; i++)
+        {
+            icons[i] = Child<Image>(eleven, "Card" + (i + 1));
+            checks[i] = StatusCheck(icons[i], details);
+            effects[i] = new EffeSet
+            {
+                rarityParticle0 = Child<Transform>(icons[i], "rarity0").gameObject,
+                rarityParticle1 = Child<Transform>(icons[i], "rarity1").gameObject,
+                rarityParticle2 = Child<Transform>(icons[i], "rarity2").gameObject,
+            };
+        }
+        var effectSet = Child<ElevenRacketEffectSet>(eleven, "effects");
+        Set(effectSet, "rarityEffects", effects);
+        Set(eleven, "resultRacketIcons", icons);
+        Set(eleven, "racketStatusCheck", checks);
+        Set(eleven, "elevenRacketEffectSets", new[] { effectSet });
+    }
+
+    /// <summary>A status check on the holder's object that opens the scene's racket details.</summary>
+    static RacketStatusCheck StatusCheck(Component holder, RacketDetails details)
+    {
+        var check = holder.gameObject.AddComponent<RacketStatusCheck>();
+        Set(check, "racketDetailsDialog", details);
+        return check;
+    }
+
+    /// <summary>The coin and diamond labels (DiamondTextSet on a Text) under the scene's root.</summary>
+    static void Balances(Component root)
+    {
+        foreach (var type in new[] { DiamondTextSet.ItemType.Coin, DiamondTextSet.ItemType.Diamond })
+        {
+            var label = Child<Text>(root, type + "Label");
+            label.gameObject.AddComponent<DiamondTextSet>().itemType = type;
+        }
     }
 
     /// <summary>
     /// RacketSelect: the level-up dialog, its particle template and the video confirmation start
-    /// hidden; one racket details dialog for the scene, which every node's status check opens.
+    /// hidden; one racket details dialog for the scene, which every node's status check opens; the
+    /// coin and diamond labels.
     /// </summary>
     static void RacketSelectSetup(GameObject[] roots)
     {
@@ -53,22 +106,18 @@ public static partial class Scenes
         Hide(strengthen, "statusUpParticle");
         Hide(manager, "strengthenDialog", "racketLevelUpVideoConfirm");
         SharedDetails(manager, (RacketStatusCheck)Get(Get(manager, "selectNodeOriginal"), "racketStatusCheck"));
+        Balances(manager);
     }
 
     /// <summary>
-    /// The first status check's details dialog becomes the scene's only one (under the root,
-    /// hidden); the other checks open it too.
+    /// The status check's details dialog becomes the scene's only one (under the root, hidden).
     /// </summary>
-    static void SharedDetails(Component root, RacketStatusCheck first, params RacketStatusCheck[] others)
+    static RacketDetails SharedDetails(Component root, RacketStatusCheck first)
     {
         var details = (RacketDetails)Get(first, "racketDetailsDialog");
         details.transform.SetParent(root.transform, false);
         details.gameObject.SetActive(false);
-        foreach (RacketStatusCheck check in others)
-        {
-            Object.Destroy(((Component)Get(check, "racketDetailsDialog")).gameObject);
-            Set(check, "racketDetailsDialog", details);
-        }
+        return details;
     }
 
     static void BonusPanel(ItemShopBase slot)

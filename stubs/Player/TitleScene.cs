@@ -9,7 +9,8 @@ public static partial class Scenes
     /// Title: TitleManager's exit dialog carries its ExitDialog; the login bonus has a dialog of
     /// its own (not the tutorial prompt), hidden, holding the seven day rows; the present box
     /// (GiftWinodw) with its row template, whose icon and item sprites (Diamond 1, Coin 2) are
-    /// set; the help page, the rate dialogs and the incentive reward dialog start hidden.
+    /// set, and its new mark on the gift button; the coin and diamond labels; the help page, the
+    /// rate dialogs and the incentive reward dialog start hidden.
     /// </summary>
     static void TitleSetup(GameObject[] roots)
     {
@@ -34,6 +35,10 @@ public static partial class Scenes
         var gift = Held<GiftWinodw>(title.transform, "GiftWindow");
         gift.indexOriginal.icon.sprite = new Sprite { name = "present" };
         Set(gift.indexOriginal, "presentSpriteList", new List<Sprite> { new Sprite { name = "Diamond" }, new Sprite { name = "Coin" } });
+        var newMark = Child<Image>(title, "giftNewIcon");
+        newMark.sprite = new Sprite { name = "new" };
+        gift.newIconList = new List<GameObject> { newMark.gameObject };
+        Balances(title);
 
         Hide(title, "helpCheck");
         Hide((Component)Get(title, "secondRateDialog"), "dialog1", "dialog2", "dialog3", "rateDialog");
