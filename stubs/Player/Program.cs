@@ -2,13 +2,21 @@
 // and runs frames; standard input stands in for the touch screen and the display, one command a
 // line (README, "Start"):
 //   Target.Method [args]   call a public method on the active component named by Target (a
-//                          component type, or an object's name where several share a type)
+//                          component type, or an object's name where several share a type);
+//                          Target#N is the Nth of its matches, numbered as `screen` shows them
 //   press X Y / release    hold and lift the pointer at screen position X Y
 //   key NAME               press a key for one frame (Escape is Android's back key)
 //   wait S                 run S seconds of game time
-//   screen                 print the active objects of the scene with their texts and toggles
+//   screen                 print the active objects of the scene with their texts, toggles,
+//                          images and game components
+//   add Type [Target]      the Inspector's part, for samples: a new object holding that project
+//                          component, wired as a scene is; or the component added to Target's object
+//   set Target.field value set a serialized field (string, int, bool, enum, or a component named
+//                          as a Target); a list or array field gets the value appended
 //   quit                   (or the end of input) OnApplicationPause / OnApplicationQuit, then exit
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -68,6 +76,13 @@ public static class Program
             case "screen":
                 Screen();
                 return;
+            case "add":
+                Add(words[1], words.Length > 2 ? words[2] : null);
+                Engine.Step();
+                return;
+            case "set":
+                Set(words[1], string.Join(" ", words.Skip(2)));
+                return;
         }
         int dot = words[0].LastIndexOf('.');
         if (dot <= 0) throw new ArgumentException("unknown command " + words[0]);
@@ -81,41 +96,116 @@ public static class Program
     /// </summary>
     public static object Call(string target, string method, params string[] args)
     {
-        var components = Engine.LiveObjects().SelectMany(go => go.GetComponents<Component>()).ToList();
-        Component c = components.FirstOrDefault(x => x.gameObject.name == target && x.GetType().GetMethods().Any(m => m.Name == method))
-            ?? components.FirstOrDefault(x => x.GetType().Name == target);
-        if (c == null) throw new ArgumentException("no active " + target);
+        Component c = Find(target, x => x.GetType().GetMethods().Any(m => m.Name == method));
         MethodInfo info = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
             .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
         if (info == null) throw new ArgumentException(c.GetType().Name + " has no " + method + " with " + args.Length + " arguments");
         var parameters = info.GetParameters();
         object[] values = new object[args.Length];
-        for (int i = 0; i < args.Length; i++)
-        {
-            Type type = parameters[i].ParameterType;
-            values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
-        }
+        for (int i = 0; i < args.Length; i++) values[i] = Value(parameters[i].ParameterType, args[i]);
         return info.Invoke(info.IsStatic ? null : c, values);
+    }
+
+    /// <summary>
+    /// The active component that Target names: on an object of that name, one that fits; else one
+    /// of that type. Target#N is the Nth of these (from 1, in the order `screen` prints them).
+    /// </summary>
+    static Component Find(string target, Func<Component, bool> fits)
+    {
+        int n = 1, hash = target.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(target.Substring(hash + 1), out int number)) (target, n) = (target.Substring(0, hash), number);
+        var components = Engine.LiveObjects().SelectMany(go => go.GetComponents<Component>()).ToList();
+        var matches = components.Where(x => x.gameObject.name == target && fits(x)).ToList();
+        if (matches.Count == 0) matches = components.Where(x => x.GetType().Name == target).ToList();
+        if (n < 1 || n > matches.Count) throw new ArgumentException("no active " + target + (n > 1 ? " #" + n : ""));
+        return matches[n - 1];
+    }
+
+    /// <summary>A value typed as a command gives it: int, bool, enum or string, or a component named as a Target.</summary>
+    static object Value(Type type, string text)
+    {
+        if (typeof(Component).IsAssignableFrom(type)) return Find(text, type.IsInstanceOfType);
+        return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// The Inspector's part, for samples: a new object holding the project component, as
+    /// Resources gives it (wired as a scene is), in the active scene; or, with a Target, the
+    /// component added to the Target's object, as Add Component does.
+    /// </summary>
+    static void Add(string type, string target)
+    {
+        if (target != null)
+        {
+            Type t = typeof(TitleManager).Assembly.GetTypes().FirstOrDefault(x => x.Name == type && typeof(Component).IsAssignableFrom(x));
+            Find(target, x => true).gameObject.AddComponent(t ?? throw new ArgumentException("no component " + type));
+        }
+        else UnityEngine.Object.Instantiate(Resources.Load(type) ?? throw new ArgumentException("no component " + type));
+    }
+
+    /// <summary>
+    /// Sets a field of a component, public or private, of its class or a base class, as the
+    /// Inspector does; a list or array field gets the value appended, as a drag onto it does.
+    /// </summary>
+    static void Set(string targetField, string text)
+    {
+        int dot = targetField.LastIndexOf('.');
+        if (dot <= 0) throw new ArgumentException("set Target.field value");
+        string name = targetField.Substring(dot + 1);
+        Component c = Find(targetField.Substring(0, dot), x => Field(x.GetType(), name) != null);
+        FieldInfo field = Field(c.GetType(), name) ?? throw new ArgumentException(c.GetType().Name + " has no " + name);
+        object old = field.GetValue(c);
+        if (old is Array array)
+        {
+            Array more = Array.CreateInstance(field.FieldType.GetElementType(), array.Length + 1);
+            array.CopyTo(more, 0);
+            more.SetValue(Value(field.FieldType.GetElementType(), text), array.Length);
+            field.SetValue(c, more);
+        }
+        else if (old is IList list) list.Add(Value(field.FieldType.GetGenericArguments()[0], text));
+        else field.SetValue(c, Value(field.FieldType, text));
+    }
+
+    static FieldInfo Field(Type type, string name)
+    {
+        for (; type != null; type = type.BaseType)
+        {
+            FieldInfo f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) return f;
+        }
+        return null;
     }
 
     static void Screen()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
-        foreach (GameObject go in Engine.LiveObjects())
+        List<GameObject> objects = Engine.LiveObjects();
+        var components = objects.SelectMany(go => go.GetComponents<Component>()).ToList();
+        foreach (GameObject go in objects)
         {
             string line = "";
             foreach (Component c in go.GetComponents<Component>())
             {
                 if (c is Text text && !string.IsNullOrEmpty(text.text)) line += " \"" + text.text.Replace("\n", " ") + "\"";
                 else if (c is Toggle toggle) line += " [" + (toggle.isOn ? "x" : " ") + "]";
-                else if (c is MonoBehaviour && c.GetType().Assembly != typeof(Component).Assembly) line += " <" + c.GetType().Name + ">";
+                else if (c is Image image) line += image.sprite == null ? " [image]" : " [image " + image.sprite.name + "]";
+                else if (c is MonoBehaviour && c.GetType().Assembly != typeof(Component).Assembly)
+                    line += " <" + c.GetType().Name + Number(components, c, x => x.GetType().Name == c.GetType().Name) + ">";
             }
-            if (line.Length > 0) Console.WriteLine("  " + Path(go.transform) + line);
+            if (line.Length > 0) Console.WriteLine("  " + Path(go.transform, objects) + line);
         }
     }
 
-    static string Path(Transform t)
+    /// <summary>"#N" where several active ones share a name or type: N as Target#N counts it.</summary>
+    static string Number<T>(List<T> all, T one, Func<T, bool> like)
     {
-        return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        var same = all.Where(like).ToList();
+        return same.Count > 1 ? "#" + (same.IndexOf(one) + 1) : "";
+    }
+
+    static string Path(Transform t, List<GameObject> objects)
+    {
+        string name = t.name + Number(objects, t.gameObject, x => x.name == t.name);
+        return t.parent == null ? name : Path(t.parent, objects) + "/" + name;
     }
 }

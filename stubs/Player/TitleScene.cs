@@ -9,8 +9,9 @@ public static partial class Scenes
     /// Title: TitleManager's exit dialog carries its ExitDialog; the login bonus has a dialog of
     /// its own (not the tutorial prompt), hidden, holding the seven day rows; the present box
     /// (GiftWinodw) with its row template, whose icon and item sprites (Diamond 1, Coin 2) are
-    /// set, and its new mark on the gift button; the coin and diamond labels; the help page, the
-    /// rate dialogs and the incentive reward dialog start hidden.
+    /// set, and its new mark on the gift button; the achievement button's mark; the coin and
+    /// diamond labels; the help page, the rate dialogs and the incentive reward dialog start
+    /// hidden.
     /// </summary>
     static void TitleSetup(GameObject[] roots)
     {
@@ -38,6 +39,7 @@ public static partial class Scenes
         var newMark = Child<Image>(title, "giftNewIcon");
         newMark.sprite = new Sprite { name = "new" };
         gift.newIconList = new List<GameObject> { newMark.gameObject };
+        ((GameObject)Get(title, "achieveCheck")).AddComponent<Image>().sprite = new Sprite { name = "new" };
         Balances(title);
 
         Hide(title, "helpCheck");
