@@ -72,9 +72,9 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Achievement: the node template's reward groups (diamonds or coins 0, racket 1), its
-    /// reward icons (Diamond 0, Coin 1) and its three status sprites per language (not reached,
-    /// reached, claimed).
+    /// Achievement: the node template's reward groups (diamonds or coins 0, racket 1) holding
+    /// their amount and icons, its reward icons (Diamond 0, Coin 1) and its three status sprites
+    /// per language (not reached, reached, claimed).
     /// </summary>
     static void AchievementSetup(GameObject[] roots)
     {
@@ -86,6 +86,8 @@ public static partial class Scenes
             rewards[i].transform.SetParent(node.transform, false);
         }
         Set(node, "rewardObjes", rewards);
+        foreach (string f in new[] { "diaCoinVoluneText", "diaCoinIcon", "racketIcon" })
+            ((Component)Get(node, f)).transform.SetParent(rewards[f == "racketIcon" ? 1 : 0].transform, false);
         Set(node, "diaCoinSprite", new[] { new Sprite { name = "Diamond" }, new Sprite { name = "Coin" } });
         Set(node, "statusSprites", new[] { new Sprite { name = "未達成" }, new Sprite { name = "達成" }, new Sprite { name = "受取済" } });
         Set(node, "statusEngSprites", new[] { new Sprite { name = "Locked" }, new Sprite { name = "Clear" }, new Sprite { name = "Received" } });
