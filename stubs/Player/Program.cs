@@ -152,8 +152,8 @@ public static class Program
         int dot = targetField.LastIndexOf('.');
         if (dot <= 0) throw new ArgumentException("set Target.field value");
         string name = targetField.Substring(dot + 1);
-        Component c = Find(targetField.Substring(0, dot), x => Field(x.GetType(), name) != null);
-        FieldInfo field = Field(c.GetType(), name) ?? throw new ArgumentException(c.GetType().Name + " has no " + name);
+        Component c = Find(targetField.Substring(0, dot), x => Scenes.Field(x.GetType(), name) != null);
+        FieldInfo field = Scenes.Field(c.GetType(), name) ?? throw new ArgumentException(c.GetType().Name + " has no " + name);
         object old = field.GetValue(c);
         if (old is Array array)
         {
@@ -164,16 +164,6 @@ public static class Program
         }
         else if (old is IList list) list.Add(Value(field.FieldType.GetGenericArguments()[0], text));
         else field.SetValue(c, Value(field.FieldType, text));
-    }
-
-    static FieldInfo Field(Type type, string name)
-    {
-        for (; type != null; type = type.BaseType)
-        {
-            FieldInfo f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) return f;
-        }
-        return null;
     }
 
     static void Screen()

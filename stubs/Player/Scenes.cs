@@ -126,11 +126,17 @@ public static partial class Scenes
 
     static FieldInfo Field(object owner, string field)
     {
-        for (Type t = owner.GetType(); t != null; t = t.BaseType)
+        return Field(owner.GetType(), field) ?? throw new MissingFieldException(owner.GetType().Name, field);
+    }
+
+    /// <summary>The field of that name, public or private, of the type or a base class; null if none.</summary>
+    public static FieldInfo Field(Type type, string field)
+    {
+        for (Type t = type; t != null; t = t.BaseType)
         {
             FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (f != null) return f;
         }
-        throw new MissingFieldException(owner.GetType().Name, field);
+        return null;
     }
 }
