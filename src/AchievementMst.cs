@@ -2,7 +2,7 @@ using UnityEngine;
 
 // MasterDataを格納するだけの空クラス
 
-public class AchievementMst : MonoBehaviour{
+public class AchievementMst {
     /// <summary>
     /// Master data row; each text comes as a Jp and En pair, one per language.
     /// </summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 // MasterDataを格納するだけの空クラス
 
-public class GachaMst : MonoBehaviour{
+public class GachaMst {
     public int id;
     public int[] racketIds;
     public int useDiamond;

@@ -125,10 +125,10 @@ public class GachaNode : MonoBehaviour
         }
         else
         {
-            // When sold out the ten-pull is also hidden and the method returns early, so gachaPlay
-            // keeps its previous value.
+            // When sold out the ten-pull is also hidden, and neither draw is playable.
             gachaButton11.gameObject.SetActive(soldOutCheck);
             soldOut11.gameObject.SetActive(!soldOutCheck);
+            gachaPlay = false;
             elevenGachaPlay = false;
             return;
         }

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,8 +53,8 @@ public class GiftIndex : MonoBehaviour {
 	}
 	#region メソッド
 	/// <summary>
-	/// The reward is added locally before the server call is made, and it is not rolled back if
-	/// that call fails.
+	/// The reward is added locally before the server call is made, and taken back if that call
+	/// fails, so the gift left on the server is not claimed twice.
 	/// </summary>
 	void GetGift () {
         giftWindow.GetItem(presentType, elementId, elementVolume);
@@ -63,7 +63,7 @@ public class GiftIndex : MonoBehaviour {
  
         present.GetPresent(generateId, new int[] { id},
             new Action<Json.JsonBase>(GetEnd),
-           () => { Debug.Log("失敗"); });
+           () => { Debug.Log("失敗"); giftWindow.GetItem(presentType, elementId, -elementVolume); });
 		gameObject.SetActive (false);
 	}
 

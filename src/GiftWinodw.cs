@@ -128,7 +128,8 @@ public class GiftWinodw : MonoBehaviour {
 
         string generateId = SaveData.GenerateId;
 
-        present.LoadPresentList(generateId, new System.Action<JALNEDOR.PresentJson>(GetListSuccess), null);
+        // A failed request gives the tab back, so tapping it again retries.
+        present.LoadPresentList(generateId, new System.Action<JALNEDOR.PresentJson>(GetListSuccess), () => historyFlag = true);
 	}
 
     //プレゼントボックス取得成
@@ -141,6 +142,8 @@ public class GiftWinodw : MonoBehaviour {
             Debug.Log("<color=yellow>途中で遷移した</color>");
             return;
         }
+        // A reply that arrives after the history tab was opened is not shown over it.
+        if (historyFlag) { return; }
         //プレゼントリストjsonのresultpresent_listデータがここに入る
         List<PresentDto> presentList = presentJson.presentList;
         CreateIndex(presentList, indexList);
@@ -173,12 +176,12 @@ public class GiftWinodw : MonoBehaviour {
 		HideIndexList (indexList);
 
         string generateId = SaveData.GenerateId;
-        present.LoadPresentHistoryList(generateId, new Action<JALNEDOR.PresentJson>(GetHistorySuccess), null);
+        present.LoadPresentHistoryList(generateId, new Action<JALNEDOR.PresentJson>(GetHistorySuccess), () => historyFlag = false);
     }
 
     void GetHistorySuccess(JALNEDOR.PresentJson presentJson)
     {
-        
+        if (!historyFlag) { return; }
         //プレゼントリストjsonのresultpresent_historyデータがここに入る
         List<PresentDto> presentList = presentJson.presentList;
 

@@ -255,7 +255,9 @@ public class LocalNotificationController : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        // Quitting schedules reminders even if no pause came first.
+        // Quitting schedules reminders even if no pause came first; those a pause before it set
+        // are cleared first, so none is scheduled twice.
+        NotificationAllCancel();
         SetNotification();
     }
 }

@@ -306,6 +306,9 @@ public class Localization : ScriptableObject
     string _GetText( string key )
     {
         KeyValue keyValue = GetKeyValue(key, Instance._data);
+        // A missing key, or a row shorter than the index, gives an empty string, as Set does.
+        if( keyValue == null || keyValue.values == null || keyValue.values.Count <= GetLanguageIndex())
+            return string.Empty;
         return keyValue.values[GetLanguageIndex()];
     }
 

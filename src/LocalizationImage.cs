@@ -47,7 +47,8 @@ public class LocalizationImage : MonoBehaviour
             image = GetComponent<Image>();
         }
 
-        if(image != null)
+        // A language past the end of imageList keeps the current sprite.
+        if(image != null && index < imageList.Count)
         {
             image.sprite = imageList[index];
         }

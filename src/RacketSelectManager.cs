@@ -204,36 +204,36 @@ public class RacketSelectManager : MonoBehaviour
             return;
         }
         levelUpVideoImage.gameObject.SetActive(true);
-        // nowDateTime starts as device time and is replaced by server time only inside the success
-        // callback; a failed request hides the video button.
+        // The cooldown is judged on the server's time, once its reply arrives; a failed request
+        // hides the video button.
         DateTime nowDateTime = DateTime.Now;
         BadmintonUser.DataBaseTime(json =>
         {
             nowDateTime = DateTime.Parse(json.serverDateTime);
             levelUpVideoImage.gameObject.SetActive(true);
+            // もし空のデータが入ってたら初期化する
+            string setLookTime = SaveData.RacketLevelUpVideoTime;
+            // With no saved watch time, the video is available at once.
+            if(string.IsNullOrEmpty(setLookTime))
+            {
+                LevelUpVidoActivesSet(true);
+                return;
+            }
+            // Video becomes available one hour after the saved watch time, e.g. saved 10:15 and now
+            // 10:45 gives 1800 seconds left.
+            DateTime saveTime = DateTime.Parse(setLookTime) + new TimeSpan(0, 1, 0, 0);
+            bool videoMove = nowDateTime > saveTime ? true : false;
+            // 保存した時間から、1時間超えているか
+            if (videoMove == false)
+            {
+                timeCount = (float)(saveTime - nowDateTime).TotalSeconds;
+                videoTimeCountText.text = TimeCheck.TimeStringCheck((int)timeCount);
+            }
+            LevelUpVidoActivesSet(videoMove);
         }, () =>
         {
             levelUpVideoImage.gameObject.SetActive(false);
         });
-        // もし空のデータが入ってたら初期化する
-        string setLookTime = SaveData.RacketLevelUpVideoTime;
-        // With no saved watch time, the video is available at once.
-        if(string.IsNullOrEmpty(setLookTime))
-        {
-            LevelUpVidoActivesSet(true);
-            return;
-        }
-        // Video becomes available one hour after the saved watch time, e.g. saved 10:15 and now
-        // 10:45 gives 1800 seconds left.
-        DateTime saveTime = DateTime.Parse(setLookTime) + new TimeSpan(0, 1, 0, 0);
-        bool videoMove = nowDateTime > saveTime ? true : false;
-        // 保存した時間から、1時間超えているか
-        if (videoMove == false)
-        {
-            timeCount = (float)(saveTime - nowDateTime).TotalSeconds;
-            videoTimeCountText.text = TimeCheck.TimeStringCheck((int)timeCount);
-        }
-        LevelUpVidoActivesSet(videoMove);
     }
 
     private void LevelUpVidoActivesSet(bool videoOn)
@@ -251,8 +251,12 @@ public class RacketSelectManager : MonoBehaviour
 
     public void LevelUpVideoShow()
     {
+        // Only this request's time counts: a time kept from an earlier watch is dropped, and a
+        // reply that comes after the reward replaces the device time the reward saved.
+        videoLookTime = null;
         BadmintonUser.DataBaseTime(json =>
         {
+            if (SaveData.RacketLevelUpVideoTime == videoLookTime) SaveData.RacketLevelUpVideoTime = json.serverDateTime;
             videoLookTime = json.serverDateTime;
         }, () =>
         {

@@ -170,5 +170,10 @@ public class AchievementSettingTests : GameTest
         foreach (string line in new[] { "Gmail    : taro@gmail.com", "UserID   : " + SaveData.GenerateId, "Ver      : 1.0",
             "OS       : " + SystemInfo.operatingSystem, "Device   : StandIn Phone", "Language : English" })
             Assert.Contains(line, mail);
+
+        // A screen with no category dropdown still opens the mail, with no category.
+        Scenes.Set(contact, "_dropdown", null);
+        Program.Call("ContactManager", "OpenMailer");
+        Assert.StartsWith("mailto:support@studio.example?subject=Badminton&body=" + Environment.NewLine, Uri.UnescapeDataString(Engine.OpenedUrls.Last()));
     }
 }

@@ -48,6 +48,28 @@ public class GiftTakeoverTests : GameTest
     }
 
     [Fact]
+    public void AClaimTheServerDoesNotTakeIsTakenBack()
+    {
+        StartGame();
+        Server.AddPresent(SaveData.GenerateId, 2, 500, "Welcome coins");
+        Engine.Reset();
+        StartGame();
+        Engine.Run(1);
+        int coin = SaveData.Coin;
+        ServerDown();
+        try
+        {
+            UnityEngine.Object.FindObjectOfType<GiftIndex>().OnClick();
+            Engine.Run(1);
+            Assert.Equal(coin, SaveData.Coin);
+        }
+        finally
+        {
+            ServerUp();
+        }
+    }
+
+    [Fact]
     public void WithoutAnIdTheGiftBoxAsksNothing()
     {
         SceneManager.LoadScene("Title");

@@ -151,6 +151,7 @@ public class RacketSelectTests : GameTest
 
         Program.Call("RacketSelectManager", "CloseRacketStrengthen");
         Program.Call("RacketSelectManager", "RacketStrengthen");
+        Engine.Run(0.5f);
         Assert.False(button.enabled);
         Assert.InRange(manager.timeCount, 3500f, 3600f);
 
@@ -158,8 +159,17 @@ public class RacketSelectTests : GameTest
         SaveData.RacketLevelUpVideoTime = Server.Now.AddHours(-2).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         Program.Call("RacketSelectManager", "CloseRacketStrengthen");
         Program.Call("RacketSelectManager", "RacketStrengthen");
+        Engine.Run(0.5f);
         Assert.True(button.enabled);
         Assert.False(Shown(manager, "videoCoolTimeImage"));
+
+        // Only the server's clock counts: on it, a watch just now by the device's is two hours old.
+        SaveData.RacketLevelUpVideoTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        Server.ClockOffset = TimeSpan.FromHours(2);
+        Program.Call("RacketSelectManager", "CloseRacketStrengthen");
+        Program.Call("RacketSelectManager", "RacketStrengthen");
+        Engine.Run(0.5f);
+        Assert.True(button.enabled);
     }
 
     [Fact]
@@ -180,6 +190,7 @@ public class RacketSelectTests : GameTest
         Assert.False(button.enabled);
 
         Program.Call("RacketSelectManager", "RacketLevelUpVideoReset");
+        Engine.Run(0.5f);
         Assert.Equal("", SaveData.RacketLevelUpVideoTime);
         Assert.True(button.enabled);
     }

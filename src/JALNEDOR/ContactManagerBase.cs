@@ -148,10 +148,9 @@ namespace JALNEDOR
             if (_dropdown != null) subject += " 【" + _dropdown.captionText.text + "】";
             string model = SystemInfo.deviceModel;
             string contact = string.Empty;
-            // _dropdown is dereferenced here without the null check used on the subject line
-            // above. The body's opening text is the Value whose Key matches the shown caption, and
-            // it stays empty if none matches.
-            for (int i = 0; i < Category.Length; i++) if (Category[i].Key == _dropdown.captionText.text) { contact = Category[i].Value; break; }
+            // The body's opening text is the Value whose Key matches the shown caption, and it stays
+            // empty if none matches or there is no dropdown.
+            for (int i = 0; i < Category.Length; i++) if (_dropdown != null && Category[i].Key == _dropdown.captionText.text) { contact = Category[i].Value; break; }
             string body = contact + Environment.NewLine + Environment.NewLine + Caution + Environment.NewLine + Environment.NewLine;
             if (_gmailInputField != null) body += "Gmail    : " + _gmailInputField.text + Environment.NewLine;
             body += "UserID   : " + SaveData.GenerateId + Environment.NewLine;

@@ -307,7 +307,7 @@ namespace JALNEDOR {
             return new JsonController<TakeoverJson>(
                 Url.Takeover("UpdatePassword"), _success, failure,
                 "uid", Uid,
-                "Name", Name,
+                "name", Name,
                 "password", password,
                 "newPassword", newPassword);
         }

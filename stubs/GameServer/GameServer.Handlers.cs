@@ -243,7 +243,7 @@ public sealed partial class GameServer {
         var t = TakeoverByUid(r.Field("uid"));
         if (t == null) return TakeoverReply(null);
         var newPassword = r.Field("newPassword");
-        if (t.Password != r.Field("password") || string.IsNullOrEmpty(newPassword))
+        if (t.Name != r.Field("name") || t.Password != r.Field("password") || string.IsNullOrEmpty(newPassword))
             return TakeoverReply(t, exists: true, isUid: true);
         t.Password = newPassword;
         t.UpdateDateTime = NowText;
