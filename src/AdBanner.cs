@@ -11,6 +11,7 @@ public class AdBanner : AdEventBase
     private AdLauncher adLauncher; // ロード用
 
     private bool showing = false;
+    private System.Action<AdInformation> onLoaded;
 
     void Start()
     {
@@ -22,11 +23,18 @@ public class AdBanner : AdEventBase
         }
         else
         {
-            AdManager.OnLoaded += (adInformation) =>
+            onLoaded = (adInformation) =>
             {
                 adLauncher.LoadAd();
             };
+            AdManager.OnLoaded += onLoaded;
         }
+    }
+
+    void OnDestroy()
+    {
+        // The event is static, so the handler goes with the banner.
+        AdManager.OnLoaded -= onLoaded;
     }
 
     private void Update()

@@ -53,9 +53,11 @@ public class AdInterstitial : AdEventBase
         if (adClosed)
         {
             adClosed = false;
-            // The caller's action runs before the loading overlay is hidden.
+            // The caller's action runs before the loading overlay is hidden, and the next ad is
+            // loaded.
             EndActionCheck();
             MainManager.Loading(false, 30.0f);
+            Load();
         }
 
         if (loadStarted)
@@ -121,6 +123,8 @@ public class AdInterstitial : AdEventBase
         {
             // 処理が完了
             EndActionCheck();
+            // No ad is ready, as when a load failed: one is asked for, for the next show.
+            Load();
         }
     }
 

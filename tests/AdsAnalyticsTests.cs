@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Reflection;
+using System.Text;
 using System.Text.Json.Nodes;
+using System.Threading.Tasks;
 using Firebase.Analytics;
 using JALNEDOR.Ad;
 using UnityEngine;
@@ -20,6 +23,20 @@ public class AdsAnalyticsTests : GameTest
     }
 
     static AdfurikunMovieNativeAdViewUtility Utility => Find<AdfurikunMovieNativeAdViewUtility>();
+
+    static void ListStatus(AdStatus status) => typeof(AdManager).GetProperty("AdStatus").SetValue(null, status);
+
+    /// <summary>An ad object in a launcher's event list: counts what it is told.</summary>
+    class Receiver : AdEventBase
+    {
+        public int Loaded, Failed;
+        public override void OnAdLoaded(params object[] args) { Loaded++; }
+        public override void OnAdFailedToLoad(params object[] args) { Failed++; }
+        public override void OnAdOpening(params object[] args) { }
+        public override void OnAdClosed(params object[] args) { }
+        public override void OnAdLeavingApplication(params object[] args) { }
+        public override void OnAdRewarded(params object[] args) { }
+    }
 
     [Fact]
     public void TheAdListComesFromTheServerThenTheCachedCopyThenTheAssetDefaults()
@@ -42,6 +59,47 @@ public class AdsAnalyticsTests : GameTest
         NewLaunch();
         StartGame();
         Assert.Equal(100f, AdManager.AdParameter[0].percent);
+    }
+
+    [Fact]
+    public void AnUnreadableAdListIsNotKeptAndTheCachedCopyTakesOver()
+    {
+        Server.AdList[0]["percent"] = 40;
+        NewLaunch();
+        StartGame();
+        string url = Server.BaseUrl + "/";
+        ServerDown();
+        // Something else answers on the server's address, with a page that is not JSON.
+        var other = new HttpListener();
+        other.Prefixes.Add(url);
+        other.Start();
+        Task.Run(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    var context = other.GetContext();
+                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("<html>busy</html>"));
+                    context.Response.Close();
+                }
+            }
+            catch (Exception) { }
+        });
+        try
+        {
+            Engine.Reset();
+            NewLaunch();
+            AdManager.Initialize();
+            Engine.Run(1);
+            Assert.Equal(AdStatus.Loaded, AdManager.AdStatus);
+            Assert.Equal(40f, AdManager.AdParameter[0].percent);
+        }
+        finally
+        {
+            other.Close();
+            ServerUp();
+        }
     }
 
     [Fact]
@@ -96,6 +154,56 @@ public class AdsAnalyticsTests : GameTest
         Engine.Run(1.5f);
         Assert.Equal((3, 1), (done, Utility.PlayCount));
         Assert.Equal(3, SaveData.InterstitialCount);
+
+        // The next ad was loaded when this one closed.
+        AdInterstitial.Instance.Show(() => done++);
+        Engine.Run(1.5f);
+        Assert.Equal((4, 2), (done, Utility.PlayCount));
+    }
+
+    [Fact]
+    public void AnInterstitialWhoseFirstLoadFailedIsLoadedAtTheNextShow()
+    {
+        // The ad list's fetch has not ended when the interstitial first loads, and ends later.
+        NewLaunch();
+        var fetch = typeof(AdManager).GetField("_thread", BindingFlags.NonPublic | BindingFlags.Static);
+        var fetching = new GameObject("Ad Thread");
+        UnityEngine.Object.DontDestroyOnLoad(fetching);
+        fetch.SetValue(null, fetching.AddComponent<AdThread>());
+        StartGame();
+        Engine.Run(1);
+        Assert.Equal(AdStatus.Loading, AdManager.AdStatus);
+        fetch.SetValue(null, null);
+        AdManager.Initialize();
+        Engine.Run(1);
+
+        int done = 0;
+        for (int i = 0; i < 4; i++) AdInterstitial.Instance.Show(() => done++);
+        Engine.Run(1.5f);
+        Assert.Equal((4, 1), (done, Utility.PlayCount));
+    }
+
+    [Fact]
+    public void ALauncherThatOpensWhenEnabledLoadsWithoutAViewAndTellsEachReceiverOnce()
+    {
+        StartGame();
+        var obj = new GameObject("launcher");
+        obj.SetActive(false);
+        var launcher = obj.AddComponent<AdLauncher>();
+        var receiver = obj.AddComponent<Receiver>();
+        Scenes.Set(launcher, "_onEnableOpen", true);
+        ((System.Collections.Generic.List<AdViewBase>)Scenes.Get(launcher, "_adViewList")).Add(obj.AddComponent<AdfurikunMovieNativeAdView>());
+        ((System.Collections.Generic.List<AdEventBase>)Scenes.Get(launcher, "_adEventList")).Add(receiver);
+
+        // The list is not there yet: no view, and the load is refused.
+        ListStatus(AdStatus.Loading);
+        obj.SetActive(true);
+        Assert.Equal((0, 1), (receiver.Loaded, receiver.Failed));
+
+        ListStatus(AdStatus.Loaded);
+        obj.SetActive(false);
+        obj.SetActive(true);
+        Assert.Equal((1, 1), (receiver.Loaded, receiver.Failed));
     }
 
     [Fact]

@@ -198,11 +198,13 @@ public class MatchTests : GameTest
             Tap("GameController", "RingVideoCancel");
             Play(game, () => ResultShown(game), 600);
             Tap("GameController", button);
-            RunUntilScene(scene);
+            // Through the interstitial when one is shown: a retry has loaded once the old match is gone.
+            Assert.True(Engine.RunUntil(() => SceneName == scene && !ReferenceEquals(Find<GameController>(), game), 120), button);
+            Engine.Step();
         }
         Assert.Equal((7, 7, 7), (SaveData.FreeBattleCount, SaveData.DailyFreeBattleCount, SaveData.BattleAllCount));
         Assert.Equal(1, SaveData.FreeLastSelectNumber);
-        // The interstitial counts each tap while an ad is loaded and shows one at the third.
+        // The interstitial counts each tap while an ad is loaded and shows from the third on.
         Assert.InRange(SaveData.InterstitialCount, 3, 7);
         Assert.Empty(Engine.Exceptions);
     }

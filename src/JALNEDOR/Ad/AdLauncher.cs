@@ -53,14 +53,15 @@ public class AdLauncher : MonoBehaviour, IAdEvent {
     #region MonoBehaviourメソッド
     void OnEnable() {
         if (_onEnableOpen) {
-            // Throws when CurrenrtAdView is null, for example when the lottery misses.
-            switch (this.CurrenrtAdView.AdStatus) {
+            // With no view yet (the list still loading, or the lottery missed) a load is tried.
+            // The launcher relays every event to _adEventList, so the list is not handed on too.
+            switch (this.CurrenrtAdView == null ? AdStatus.None : this.CurrenrtAdView.AdStatus) {
                 case AdStatus.None:
                 case AdStatus.FailedToLoad:
-                    this.LoadAd(_adEventList.ToArray());
+                    this.LoadAd();
                     break;
                 case AdStatus.Loaded:
-                    this.ShowAd(_adEventList.ToArray());
+                    this.ShowAd();
                     break;
             }
         }
@@ -123,7 +124,7 @@ public class AdLauncher : MonoBehaviour, IAdEvent {
 
     public void HideAd() {
         if (this.CurrenrtAdView != null) {
-            (CurrenrtAdView as AdMobMediationBannerView).HideAd();
+            (CurrenrtAdView as AdMobMediationBannerView)?.HideAd();
         }
     }
     #endregion

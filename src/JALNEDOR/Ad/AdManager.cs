@@ -15,7 +15,11 @@ public class AdManager : ScriptableObject {
 
         public string Url {
             get {
+#if UNITY_IOS
+                return _iOS;
+#else
                 return _android;
+#endif
             }
         }
     }
@@ -110,12 +114,16 @@ public class AdManager : ScriptableObject {
                     var getAd = www.text;
                     log += "\n" + getAd;
 
-                    // An empty response leaves the cached copy unchanged.
-                    if (!string.IsNullOrEmpty(getAd)) {
-                        LastData = getAd;
+                    // An empty or unreadable response leaves the cached copy unchanged, and the
+                    // fallbacks below take over.
+                    try {
+                        AdView = JsonUtility.FromJson<AdInformation>(getAd);
+                        if (!string.IsNullOrEmpty(getAd)) {
+                            LastData = getAd;
+                        }
+                    } catch (System.ArgumentException e) {
+                        log += "\n" + e.Message;
                     }
-
-                    AdView = JsonUtility.FromJson<AdInformation>(getAd);
                     Debug.Log(log);
                 } else {
                     log += "\n" + www.error;
@@ -224,16 +232,21 @@ public class AdManager : ScriptableObject {
     }
 
     /// <summary>
-    /// Calls the Google Play services Java API through JNI, so it works only on Android.
+    /// Calls the Google Play services Java API through JNI, so it works only on Android; where the
+    /// lookup throws (another platform, or the main thread) there is no id, and none is sent.
     /// </summary>
     public static string AdvertisingId {
         get {
-            var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            var uPlayerCls = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            var idManager = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
-            var adInfoSj = idManager.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", uPlayerCls);
-            var advertisingId = adInfoSj.Call<string>("getId");
-            return advertisingId;
+            try {
+                var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                var uPlayerCls = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                var idManager = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
+                var adInfoSj = idManager.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", uPlayerCls);
+                var advertisingId = adInfoSj.Call<string>("getId");
+                return advertisingId;
+            } catch (System.Exception) {
+                return string.Empty;
+            }
         }
     }
     #endregion
