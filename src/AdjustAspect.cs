@@ -78,7 +78,7 @@ public class AdjustAspect : MonoBehaviour {
                 modifier.Set(1, virtualSize.x / inputSize.x * inputSize.y / virtualSize.y);
             }
         } else {
-            // Square input leaves the modifier at zero, which gives the camera a zero-sized rect.
+            // Square input here means a square screen as well, which gets the full rect.
             if (inputSize.x > inputSize.y) {
                 // 入力サイズが横長
                 modifier.Set(1, virtualSize.x / inputSize.x * inputSize.y / virtualSize.y);
@@ -87,6 +87,7 @@ public class AdjustAspect : MonoBehaviour {
                 modifier.Set(virtualSize.y / inputSize.y * inputSize.x / virtualSize.x, 1);
             } else {
                 // 入力サイズが正方形
+                modifier.Set(1, 1);
             }
         }
 

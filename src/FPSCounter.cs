@@ -19,8 +19,9 @@ public class FPSCounter : MonoBehaviour
     void Update()
     {
         timeleft -= Time.deltaTime;
-        // Each frame adds timeScale over deltaTime. At timeScale 0 the reading is 0.
-        accum += Time.timeScale / Time.deltaTime;
+        // Each frame adds timeScale over deltaTime. At timeScale 0, deltaTime is 0 too, and the
+        // frame adds 0.
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
 
         // timeleft starts at 0, so the first frame reports at once.

@@ -811,7 +811,8 @@ public class GameController : MonoBehaviour
     {
         float rtn = 0;
         float right = 0;
-        if (dropPos.x >= 0)
+        // The nearer side and end lines of the landing box, which sits around fallAreaCenter.
+        if (dropPos.x >= fallAreaCenter.x)
         {
             right = sideMaxPos + fallAreaCenter.x;
         }
@@ -821,7 +822,7 @@ public class GameController : MonoBehaviour
         }
         float height = 0;
         float defaultHeight = 0;
-        if (dropPos.z >= 0)
+        if (dropPos.z >= fallAreaCenter.z)
         {
             defaultHeight = backMaxPos + fallAreaCenter.z;
         }
@@ -1159,11 +1160,12 @@ public class GameController : MonoBehaviour
 
     [SerializeField] private GameObject defaultSizeShuttle;
     [SerializeField] private Toggle defaultSizeShuttleToggle;
-    private bool defaultSizeShuttleActive;
+    private static bool defaultSizeShuttleActive;
 
     public void DefaultSizeShuttleCheck()
     {
-        defaultSizeShuttle.gameObject.SetActive(defaultSizeShuttleToggle.isOn);
+        defaultSizeShuttleActive = defaultSizeShuttleToggle.isOn;
+        defaultSizeShuttle.gameObject.SetActive(defaultSizeShuttleActive);
     }
 
     //デバッグ用勝ち負けボタン

@@ -60,7 +60,7 @@ public class QualityManager : MonoBehaviour {
 		else if (NowQuality == Quality.Low)
 		{
 			resolutionChangeFlg = true;
-			targetHeight        = 1024;
+			targetHeight        = 768;
 			
 			//アンチエイリアスを無効化
 			QualitySettings.antiAliasing = 0;

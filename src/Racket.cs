@@ -700,7 +700,7 @@ public class Racket : MonoBehaviour
         // Sets the height below which a shot counts as a low, near-net pickup. At control 100 it
         // is 0.3. Lower control raises it toward minOut, which the skill can lower but never below
         // 1.
-        float netCheckDown = Mathf.Clamp(0.3f + (1f - 100f / control), 0.3f, minOut);
+        float netCheckDown = Mathf.Clamp(0.3f + (100f / control - 1f), 0.3f, minOut);
 
         // Shots hit below the threshold within 3 units of the net always pass extra low. The inner
         // check for under 2 units inside that else branch can never be true.

@@ -73,17 +73,14 @@ public class SceneChange
         SceneLoader.ChangeScene(sceneName, CreateSceneChangeFadeCanvasGroup());
     }
 
-    /// <summary>
-    /// Both async canvas-group variants create the FadeInOut overlay, not the canvas-group one.
-    /// </summary>
     public static void FadeCanvasGroupAsync(int sceneBuildIndex)
     {
-        SceneLoader.ChangeSceneAsync(sceneBuildIndex, CreateSceneChangeFadeInOut());
+        SceneLoader.ChangeSceneAsync(sceneBuildIndex, CreateSceneChangeFadeCanvasGroup());
     }
 
     public static void FadeCanvasGroupAsync(string sceneName)
     {
-        SceneLoader.ChangeSceneAsync(sceneName, CreateSceneChangeFadeInOut());
+        SceneLoader.ChangeSceneAsync(sceneName, CreateSceneChangeFadeCanvasGroup());
     }
 
     private static SceneChangeEffect.FadeCanvasGroup CreateSceneChangeFadeCanvasGroup()

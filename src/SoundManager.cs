@@ -211,6 +211,9 @@ public class SoundManager : MonoBehaviour
 	public static void StopBgm()
 	{
 		BgmSource.Stop();
+		// Forgetting the track lets PlayBgm start it again.
+		BgmSource.clip = null;
+		NowBgmName = string.Empty;
 	}
 
 	public static void StopSe()
@@ -377,8 +380,9 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void MeBgmVolumeContorol(float seSeconds, float volume = 0.2f)
     {
-        // Drops BGM volume at once. Restarting the routine lets a later jingle extend the dip.
-        SoundManager.Volume.Bgm = volume;
+        // Drops the playing BGM's volume at once, leaving the saved setting as it is. Restarting the
+        // routine lets a later jingle extend the dip.
+        SoundManager.BgmSource.volume = volume;
 
         if (meCheckRoutine != null)
             StopCoroutine(meCheckRoutine);
@@ -398,15 +402,16 @@ public class SoundManager : MonoBehaviour
         // Recovery starts 0.5 s before the clip ends.
         yield return new WaitForSeconds( waitTime - 0.5f );////BGM復帰を0.5秒前から行う
 
-        // Rises 0.02 per frame. From 0.2 that is 40 frames, about 0.67 s at 60 fps.
-        while (SoundManager.Volume.Bgm < 1)
+        // Rises 0.02 per frame back to the saved volume. From 0.2 to 1 that is 40 frames, about
+        // 0.67 s at 60 fps.
+        while (SoundManager.BgmSource.volume < SoundManager.Volume.Bgm)
         {
-            SoundManager.Volume.Bgm += 0.02f;
+            SoundManager.BgmSource.volume += 0.02f;
             yield return null;
         }
 
-        // Snaps to exactly 1, since float steps can overshoot.
-        SoundManager.Volume.Bgm = 1f;
+        // Snaps to the saved volume exactly, since float steps can overshoot.
+        SoundManager.BgmSource.volume = SoundManager.Volume.Bgm;
 
         yield break;
     }
@@ -416,11 +421,11 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     void OnLevelWasLoaded(int level)
     {
-        // A scene change stops the ramp and restores full BGM volume.
+        // A scene change stops the ramp and restores the saved BGM volume.
         if (meCheckRoutine != null)
             StopCoroutine(meCheckRoutine);
 
-        SoundManager.Volume.Bgm = 1f;
+        SoundManager.BgmSource.volume = SoundManager.Volume.Bgm;
     }
 
 

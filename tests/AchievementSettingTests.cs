@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Unity.Notifications.Android;
 using UnityEngine;
 using UnityEngine.UI;
@@ -116,6 +117,29 @@ public class AchievementSettingTests : GameTest
         Program.Call("SettingManager", "SEChange");
         Program.Call("SettingManager", "BGMChange");
         Assert.Equal((1, 1, false, false), (SaveData.ConfigSE, SaveData.ConfigBGM, SoundManager.Mute.Se, SoundManager.Mute.Bgm));
+    }
+
+    [Fact]
+    public void AJingleDipsTheMusicBackToItsSetVolumeAndAStoppedTrackPlaysAgain()
+    {
+        StartGame();
+        var bgm = (AudioSource)typeof(SoundManager).GetProperty("BgmSource", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        SoundManager.Volume.Bgm = 0.5f;
+        SoundManager.PlayMe(SoundName.Se.ME_GameStart);
+        Assert.Equal(0.2f, bgm.volume);
+        Engine.Run(2);
+        Assert.Equal((0.5f, 0.5f), (SoundManager.Volume.Bgm, bgm.volume));
+
+        Settle();
+        SoundManager.PlayMe(SoundName.Se.ME_GameStart);
+        Program.Call("SettingButton", "Change");
+        RunUntilScene("Setting");
+        Assert.Equal((0.5f, 0.5f), (SoundManager.Volume.Bgm, bgm.volume));
+
+        SoundManager.PlayBgm(SoundName.Bgm.BGM_Title);
+        SoundManager.StopBgm();
+        SoundManager.PlayBgm(SoundName.Bgm.BGM_Title);
+        Assert.True(bgm.isPlaying);
     }
 
     [Fact]

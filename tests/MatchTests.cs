@@ -84,6 +84,25 @@ public class MatchTests : GameTest
     static bool ResultShown(GameController game) => Obj(Field(game, "result"), "resultDialog").activeSelf;
 
     [Fact]
+    public void AShuttleTakenLowNearTheNetGoesBackLowerOnlyWhenTheRacketLacksControl()
+    {
+        var game = StartFreeBattle();
+        Tap("GameController", "RingVideoCancel");
+        var player = (Racket)Field(game, "player1");
+        var pass = (Transform)Field(player, "shuttlePassingPoint");
+        float low = (float)Field(player, "passingPointLow");
+        Scenes.Set(player, "tapDownPos", new Vector3(540, 400, 0));
+        Scenes.Set(player, "tapUpPos", new Vector3(540, 400, 0));
+        Find<Shuttle>().transform.position = new Vector3(0, 0.8f, -2.5f);
+        foreach ((float control, bool lower) in new[] { (100f, false), (50f, true) })
+        {
+            Scenes.Set(player, "control", control);
+            typeof(Racket).GetMethod("PlayerAimCheck", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(player, null);
+            Assert.Equal(lower, Mathf.Approximately(low - 0.5f, pass.position.y));
+        }
+    }
+
+    [Fact]
     public void AFreeBattleIsPlayedToItsResultAndTheResultIsSaved()
     {
         var game = StartFreeBattle(cpu: 2, length: 0);

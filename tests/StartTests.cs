@@ -87,4 +87,16 @@ public class StartTests : GameTest
         Assert.True(Engine.RunUntil(() => !SceneLoader.IsActive, 120));
         Assert.Equal("Shop", SceneName);
     }
+
+    [Fact]
+    public void AnAsyncCanvasGroupChangeShowsTheCanvasGroupFade()
+    {
+        StartGame();
+        Assert.True(Engine.RunUntil(() => !SceneLoader.IsActive, 120));
+        SceneChange.FadeCanvasGroupAsync(global::SceneName.Setting.ToString());
+        Engine.Step();
+        Assert.NotNull(Find<SceneChangeEffect.FadeCanvasGroup>());
+        Assert.Null(Find<SceneChangeEffect.FadeInOut>());
+        RunUntilScene("Setting");
+    }
 }

@@ -14,8 +14,7 @@ namespace JALNEDOR {
             // Path is relative to a Resources folder and has no file extension, as Resources.Load
             // requires.
             Object obj = Resources.Load(path);
-            obj = Object.Instantiate(obj);
-            GameObject gameObject = obj as GameObject;
+            GameObject gameObject = Object.Instantiate(obj) as GameObject;
             gameObject.name = obj.name;
             return gameObject;
         }
@@ -50,8 +49,9 @@ namespace JALNEDOR {
                 if (gameObject != null && gameObject.GetComponent<Renderer>() != null &&
                     gameObject.GetComponent<Renderer>().material != null) {
                     // Clearing the texture and material drops this renderer's references to them
-                    // before destruction.
+                    // before destruction; the copy that reading material made is destroyed too.
                     gameObject.GetComponent<Renderer>().material.mainTexture = null;
+                    Object.Destroy(gameObject.GetComponent<Renderer>().material);
                     gameObject.GetComponent<Renderer>().material = null;
                 }
 
