@@ -206,10 +206,9 @@ public class RacketSelectManager : MonoBehaviour
         levelUpVideoImage.gameObject.SetActive(true);
         // The cooldown is judged on the server's time, once its reply arrives; a failed request
         // hides the video button.
-        DateTime nowDateTime = DateTime.Now;
         BadmintonUser.DataBaseTime(json =>
         {
-            nowDateTime = DateTime.Parse(json.serverDateTime);
+            DateTime nowDateTime = DateTime.Parse(json.serverDateTime);
             levelUpVideoImage.gameObject.SetActive(true);
             // もし空のデータが入ってたら初期化する
             string setLookTime = SaveData.RacketLevelUpVideoTime;

@@ -19,7 +19,7 @@ public class AdsAnalyticsTests : GameTest
     static void NewLaunch()
     {
         typeof(AdManager).GetProperty("AdView").SetValue(null, null);
-        typeof(AdManager).GetProperty("AdStatus").SetValue(null, AdStatus.Loading);
+        ListStatus(AdStatus.Loading);
     }
 
     static AdfurikunMovieNativeAdViewUtility Utility => Find<AdfurikunMovieNativeAdViewUtility>();
