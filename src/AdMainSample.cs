@@ -52,12 +52,12 @@ public class AdMainSample : AdEventBase {
         this._update = this.Loading;
         _adLauncher.LoadAd(this);
         // Throws if no view was chosen, for example when the lottery returns null.
-        _temp = _adLauncher.CurrenrtAdView.GetType().Name + " : LoadAd" + "\n" + _temp;
+        _temp = _adLauncher.CurrentAdView.GetType().Name + " : LoadAd" + "\n" + _temp;
     }
 
     public void Show() {
         _adLauncher.ShowAd();
-        _temp = _adLauncher.CurrenrtAdView.GetType().Name + " : ShowAd" + "\n" + _temp;
+        _temp = _adLauncher.CurrentAdView.GetType().Name + " : ShowAd" + "\n" + _temp;
     }
 
     /// <summary>
@@ -75,30 +75,30 @@ public class AdMainSample : AdEventBase {
     public override void OnAdLoaded(params object[] args) {
         Debug.Log("########## OnAdLoaded");
         _update = null;
-        _temp = _adLauncher.CurrenrtAdView.GetType().Name + " : OnAdLoaded" + "\n" + _temp;
+        _temp = _adLauncher.CurrentAdView.GetType().Name + " : OnAdLoaded" + "\n" + _temp;
     }
     public override void OnAdFailedToLoad(params object[] args) {
         Debug.Log("########## OnAdFailedToLoad");
         _update = null;
-        _temp = _adLauncher.CurrenrtAdView.GetType().Name + " : OnAdFailedToLoad" + "\n" + _temp;
+        _temp = _adLauncher.CurrentAdView.GetType().Name + " : OnAdFailedToLoad" + "\n" + _temp;
     }
     public override void OnAdOpening(params object[] args) {
         Debug.Log("########## OnAdOpening");
-        _temp = _adLauncher.CurrenrtAdView.GetType().Name + " : OnAdOpening" + "\n" + _temp;
+        _temp = _adLauncher.CurrentAdView.GetType().Name + " : OnAdOpening" + "\n" + _temp;
     }
     public override void OnAdClosed(params object[] args) {
         Debug.Log("########## OnAdClosed");
-        _temp = _adLauncher.CurrenrtAdView.GetType().Name + " : OnAdClosed" + "\n" + _temp;
+        _temp = _adLauncher.CurrentAdView.GetType().Name + " : OnAdClosed" + "\n" + _temp;
     }
 
     public override void OnAdLeavingApplication(params object[] args) {
         Debug.Log("########## OnAdLeavingApplication");
-        _temp = _adLauncher.CurrenrtAdView.GetType().Name + " : OnAdLeavingApplication" + "\n" + _temp;
+        _temp = _adLauncher.CurrentAdView.GetType().Name + " : OnAdLeavingApplication" + "\n" + _temp;
     }
 
     public override void OnAdRewarded(params object[] args) {
         Debug.Log("########## OnAdRewarded");
-        _temp = _adLauncher.CurrenrtAdView.GetType().Name + " : OnAdRewarded" + "\n" + _temp;
+        _temp = _adLauncher.CurrentAdView.GetType().Name + " : OnAdRewarded" + "\n" + _temp;
     }
     #endregion
 }

@@ -147,7 +147,7 @@ public class AdReward : AdEventBase
         MainManager.Loading(true, 30.0f);
         // No second load request while one is pending or done. A loaded ad is shown through the
         // adLoaded flag instead.
-        if (adLauncher.CurrenrtAdView.AdStatus != AdStatus.Loading && adLauncher.CurrenrtAdView.AdStatus != AdStatus.Loaded)
+        if (adLauncher.CurrentAdView.AdStatus != AdStatus.Loading && adLauncher.CurrentAdView.AdStatus != AdStatus.Loaded)
         {
             adLauncher.LoadAd();
         }

@@ -24,7 +24,7 @@ public class AdLauncher : MonoBehaviour, IAdEvent {
     #endregion
 
     #region プロパティ
-    public AdViewBase CurrenrtAdView {
+    public AdViewBase CurrentAdView {
         get {
             if (_adViewBase == null) {
                 // While the ad list is still loading or has failed, no pick is made and the result
@@ -55,7 +55,7 @@ public class AdLauncher : MonoBehaviour, IAdEvent {
         if (_onEnableOpen) {
             // With no view yet (the list still loading, or the lottery missed) a load is tried.
             // The launcher relays every event to _adEventList, so the list is not handed on too.
-            switch (this.CurrenrtAdView == null ? AdStatus.None : this.CurrenrtAdView.AdStatus) {
+            switch (this.CurrentAdView == null ? AdStatus.None : this.CurrentAdView.AdStatus) {
                 case AdStatus.None:
                 case AdStatus.FailedToLoad:
                     this.LoadAd();
@@ -92,12 +92,12 @@ public class AdLauncher : MonoBehaviour, IAdEvent {
         if (_adParameter == null || _adParameter.type >= _adViewList.Count) {
             return;
         }
-        CurrenrtAdView = _adViewList[_adParameter.type];
+        CurrentAdView = _adViewList[_adParameter.type];
 
-        if (this.CurrenrtAdView == null) {
+        if (this.CurrentAdView == null) {
             return;
         }
-        this.CurrenrtAdView.LoadAd(list.ToArray());
+        this.CurrentAdView.LoadAd(list.ToArray());
     }
 
     public virtual void ShowAd(params IAdEvent[] iAdEventArray) {
@@ -106,8 +106,8 @@ public class AdLauncher : MonoBehaviour, IAdEvent {
             return;
         }
 
-        if (this.CurrenrtAdView != null) {
-            this.CurrenrtAdView.ShowAd(iAdEventArray);
+        if (this.CurrentAdView != null) {
+            this.CurrentAdView.ShowAd(iAdEventArray);
         }
     }
 
@@ -117,14 +117,14 @@ public class AdLauncher : MonoBehaviour, IAdEvent {
             return;
         }
 
-        if (this.CurrenrtAdView != null) {
-            this.CurrenrtAdView.CloseAd(iAdEventArray);
+        if (this.CurrentAdView != null) {
+            this.CurrentAdView.CloseAd(iAdEventArray);
         }
     }
 
     public void HideAd() {
-        if (this.CurrenrtAdView != null) {
-            (CurrenrtAdView as AdMobMediationBannerView)?.HideAd();
+        if (this.CurrentAdView != null) {
+            (CurrentAdView as AdMobMediationBannerView)?.HideAd();
         }
     }
     #endregion
