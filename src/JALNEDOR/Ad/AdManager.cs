@@ -86,8 +86,7 @@ public class AdManager : ScriptableObject {
             DontDestroyOnLoad(obj);
             _thread = obj.AddComponent<AdThread>();
 
-            string add = "GetAdList";
-            _thread.StartCoroutine(GetAdListThread(Instance._url.Url + "/Ad/" + add));
+            _thread.StartCoroutine(GetAdListThread(Instance._url.Url + "/Ad/GetAdList"));
             _thread.StartCoroutine(InsertAdvertisingIdThread(Instance._url.Url + "/Ad/InsertAdvertisingId", AdvertisingId));
         }
     }
@@ -171,9 +170,9 @@ public class AdManager : ScriptableObject {
     public static AdParameter Judge(int spot) {
         return Judge(spot, AdView);
     }
-    static AdParameter Judge(int spot, AdInformation adInfomation) {
+    static AdParameter Judge(int spot, AdInformation adInformation) {
 
-        if (adInfomation == null || adInfomation.adList == null || adInfomation.adList.Length == 0) {
+        if (adInformation == null || adInformation.adList == null || adInformation.adList.Length == 0) {
             return null;
         }
 
@@ -181,8 +180,8 @@ public class AdManager : ScriptableObject {
         // wins on a roll of 30 or less in [0,100); otherwise the second rolls in [0,70). Percents
         // summing under 100 can leave no pick.
         float limit = 100;
-        for (int i = 0, size = adInfomation.adList.Length; i < size; i++) {
-            AdParameter ad = adInfomation.adList[i];
+        for (int i = 0, size = adInformation.adList.Length; i < size; i++) {
+            AdParameter ad = adInformation.adList[i];
             if (ad == null ||
                 !ad.active ||
                 ad.spot != spot ||
@@ -239,10 +238,10 @@ public class AdManager : ScriptableObject {
         get {
             try {
                 var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                var uPlayerCls = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                var currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                 var idManager = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
-                var adInfoSj = idManager.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", uPlayerCls);
-                var advertisingId = adInfoSj.Call<string>("getId");
+                var adInfo = idManager.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", currentActivity);
+                var advertisingId = adInfo.Call<string>("getId");
                 return advertisingId;
             } catch (System.Exception) {
                 return string.Empty;
