@@ -147,10 +147,10 @@ namespace JALNEDOR
         // logPurchase...
         public static void LogPurchase(int productIndex, string productId, string itemName, string sku, string price, string itemNum, string transactionId, string cu = null)
         {
-            const string BaseCommend = "&pr";
+            const string BaseProductPrefix = "&pr";
             // Product parameters are indexed, e.g. productIndex 1 yields keys &pr1id, &pr1nm,
             // &pr1pr and &pr1qt.
-            var commend = BaseCommend + productIndex;
+            var productPrefix = BaseProductPrefix + productIndex;
 
             var url = "https://www.google-analytics.com/collect?v=1"
                 + "&ul=" + WWW.EscapeURL(Application.systemLanguage.ToString())
@@ -165,7 +165,7 @@ namespace JALNEDOR
                 + "&_v=ma1b3"
                 + "&pa=purchase"
                 + (string.IsNullOrEmpty(cu) ? string.Empty : "&cu=" + cu)
-                + commend + "id=" + WWW.EscapeURL(sku) + commend + "nm=" + WWW.EscapeURL(itemName) + commend + "pr=" + WWW.EscapeURL(price) + commend + "qt=" + WWW.EscapeURL(itemNum)
+                + productPrefix + "id=" + WWW.EscapeURL(sku) + productPrefix + "nm=" + WWW.EscapeURL(itemName) + productPrefix + "pr=" + WWW.EscapeURL(price) + productPrefix + "qt=" + WWW.EscapeURL(itemNum)
                 + "&ta=Google%20Store"
                 + "&ti" + "=" + WWW.EscapeURL(transactionId)
                 + "&tr=" + WWW.EscapeURL(price)
