@@ -128,13 +128,13 @@ namespace JALNEDOR
                 ErrorGmail();
                 return;
             }
-            var resault = _gmailInputField.text.IndexOf("@");
-            if (resault > 0)
+            var atIndex = _gmailInputField.text.IndexOf("@");
+            if (atIndex > 0)
             {//gmailアカウントに"@gmail.com"が含まれてないなら足しちゃいます
-                _gmailInputField.text = _gmailInputField.text.Substring(0, resault);
+                _gmailInputField.text = _gmailInputField.text.Substring(0, atIndex);
                 _gmailInputField.text += "@gmail.com";
             }
-            else if (resault == 0)
+            else if (atIndex == 0)
             {
                 ErrorGmail();
                 return;
