@@ -17,10 +17,10 @@ namespace JALNEDOR {
 #if UNITY_ANDROID
                     using (var androidJava =
                         new AndroidJavaClass("android.os.Environment")) {
-                        using (var extenalFolder =
+                        using (var externalFolder =
                             androidJava.CallStatic<AndroidJavaObject>(
                                 "getExternalStorageDirectory")) {
-                            _basePath = extenalFolder.Call<string>("getPath");
+                            _basePath = externalFolder.Call<string>("getPath");
                         }
                     }
 

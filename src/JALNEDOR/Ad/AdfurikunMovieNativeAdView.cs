@@ -23,9 +23,9 @@ namespace JALNEDOR.Ad {
             // The thread field is never assigned here, so this branch runs on every load and
             // always sizes the view to the full screen; the two vectors only feed the log.
             if (_adfurikunMovieNativeAdViewThread == null) {
-                var rectOrign = new Vector2(0f, Screen.height * 0.85f);
+                var rectOrigin = new Vector2(0f, Screen.height * 0.85f);
                 var rect = new Vector2(Screen.width, Screen.height * (1f - 0.85f));
-                Debug.Log("AAAAAAAAAAAAAAAAA position : " + rectOrign);
+                Debug.Log("AAAAAAAAAAAAAAAAA position : " + rectOrigin);
                 Debug.Log("AAAAAAAAAAAAAAAAA position : " + rect);
 
                 AdfurikunMovieNativeAdViewUtility.setMovieNativeAdView(0f, 0f, Screen.width, Screen.height);

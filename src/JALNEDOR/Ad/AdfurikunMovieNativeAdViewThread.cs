@@ -35,7 +35,7 @@ namespace JALNEDOR.Ad {
         /// Raw callback layout: status code, app id, error code, in that order.
         /// </summary>
         void MovieNativeAdViewCallback(ArrayList vars) {
-            if (_iAdEventList == null || _iAdEventList.Count == 0) { return; ; }
+            if (_iAdEventList == null || _iAdEventList.Count == 0) { return; }
             int status = (int)vars[0];
             string appId = (string)vars[1];
             string errorCode = (string)vars[2];
