@@ -13,7 +13,7 @@ public class FontManager : MonoBehaviour
     [SerializeField]
     private Text fontChange = null;
     
-    public static FontManager Incetanse = null;
+    public static FontManager Instance = null;
 
     /// <summary>判定リセットのフレームカウント</summary>
     int frameCount = 0;
@@ -33,7 +33,7 @@ public class FontManager : MonoBehaviour
 
     private void Awake()
     {
-        Incetanse = this;
+        Instance = this;
     }
 
     void Update()

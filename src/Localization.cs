@@ -211,9 +211,9 @@ public class Localization : ScriptableObject
             _keyAndUGUITextList[i].Set(_data, GetLanguageIndex(), _languages);
 
             // The font swap runs only in play mode, and only once a FontManager exists.
-            if (Application.isPlaying && FontManager.Incetanse != null)
+            if (Application.isPlaying && FontManager.Instance != null)
             {
-                FontManager.Incetanse.ChinieseSet(ref _keyAndUGUITextList[i].text);
+                FontManager.Instance.ChinieseSet(ref _keyAndUGUITextList[i].text);
             }
         }
 

@@ -22,9 +22,9 @@ public class LocalizationUGUICustom : MonoBehaviour
 
         Localization.SetLocalizationText(key.ToString(), ref text);
 
-        if (FontManager.Incetanse != null)
+        if (FontManager.Instance != null)
         {
-            FontManager.Incetanse.ChinieseSet(ref text);
+            FontManager.Instance.ChinieseSet(ref text);
         }
 
 
