@@ -119,7 +119,7 @@ public class Localization : ScriptableObject
     /// Registered texts and images, all refreshed together by _Initialize.
     /// </summary>
     List<KeyAndUGUIText> _keyAndUGUITextList = new List<KeyAndUGUIText>();
-    List<LocalizationImage> _lcalizationImageList = new List<LocalizationImage>();
+    List<LocalizationImage> _localizationImageList = new List<LocalizationImage>();
 
     int GetLanguageIndex()
     {
@@ -217,9 +217,9 @@ public class Localization : ScriptableObject
             }
         }
 
-        for(int i = 0, iMax = _lcalizationImageList.Count; i < iMax; ++i)
+        for(int i = 0, iMax = _localizationImageList.Count; i < iMax; ++i)
         {
-            _lcalizationImageList[i].ChangeImage();
+            _localizationImageList[i].ChangeImage();
         }
 
         return true;
@@ -257,7 +257,7 @@ public class Localization : ScriptableObject
     static public void SetLocalizationImage( LocalizationImage localizationImage )
     {
         // A duplicate registration is ignored, so each image changes once per switch.
-        var scripts = Instance._lcalizationImageList;
+        var scripts = Instance._localizationImageList;
 
         for(int i = 0; i < scripts.Count; ++i)
         {
@@ -265,7 +265,7 @@ public class Localization : ScriptableObject
                 return;
         }
 
-        Instance._lcalizationImageList.Add(localizationImage);
+        Instance._localizationImageList.Add(localizationImage);
     }
 
     KeyAndUGUIText SetKeyAndUGUIText( string key, ref Text text )
