@@ -6,7 +6,7 @@ namespace SceneChangeEffect
     public class FadeCanvasGroup : MonoBehaviour, ISceneLoadEvent
     {
         [SerializeField] private CanvasGroup image;
-        private float color;
+        private float alpha;
 
         /// <summary>
         /// Alpha moves by this amount per call, so with 0.001 a full fade takes 1000 calls.
@@ -19,9 +19,9 @@ namespace SceneChangeEffect
             DontDestroyOnLoad(gameObject);
             // The current alpha is overwritten immediately: LoadFirst always starts from fully
             // opaque.
-            this.color = this.image.alpha;
-            this.color = 1.0f;
-            this.image.alpha = this.color;
+            this.alpha = this.image.alpha;
+            this.alpha = 1.0f;
+            this.image.alpha = this.alpha;
         }
 
         public void LoadStart()
@@ -29,37 +29,37 @@ namespace SceneChangeEffect
             gameObject.SetActive(true);
             DontDestroyOnLoad(gameObject);
             // LoadStart always starts from fully transparent, ready to fade out to opaque.
-            this.color = this.image.alpha;
-            this.color = 0.0f;
-            this.image.alpha = this.color;
+            this.alpha = this.image.alpha;
+            this.alpha = 0.0f;
+            this.image.alpha = this.alpha;
         }
 
         public bool LoadEffectIn()
         {
             // Returns true once alpha reaches 0, clamping any undershoot so the final value is
             // exactly 0.
-            this.color -= this.speed;
-            if (this.color <= 0.0f)
+            this.alpha -= this.speed;
+            if (this.alpha <= 0.0f)
             {
-                this.color = 0.0f;
-                this.image.alpha = this.color;
+                this.alpha = 0.0f;
+                this.image.alpha = this.alpha;
                 return (true);
             }
-            this.image.alpha = this.color;
+            this.image.alpha = this.alpha;
             return (false);
         }
 
         public bool LoadEffectOut()
         {
             // Returns true once alpha reaches 1, clamping any overshoot.
-            this.color += this.speed;
-            if (this.color >= 1.0f)
+            this.alpha += this.speed;
+            if (this.alpha >= 1.0f)
             {
-                this.color = 1.0f;
-                this.image.alpha = this.color;
+                this.alpha = 1.0f;
+                this.image.alpha = this.alpha;
                 return (true);
             }
-            this.image.alpha = this.color;
+            this.image.alpha = this.alpha;
             return (false);
         }
 
