@@ -69,7 +69,7 @@ public class QualityManager : MonoBehaviour {
 		if (resolutionChangeFlg)
 		{
 			//設定した解像度の比率を決める 
-			float rate    = (float)targetHeight / (float)DefaultScreenHeight;
+			float rate    = (float)targetHeight / DefaultScreenHeight;
 			
 			// Screens shorter than the target are never scaled up.
 			if (rate > 1.0f)
