@@ -23,10 +23,6 @@ public class TimeCheck : MonoBehaviour
             s -= m * 60;
         }
 
-        string str = string.Empty;
-
-        str = h.ToString("00") + ":" + m.ToString("00") + ":" + s.ToString("00");
-
-        return str;
+        return h.ToString("00") + ":" + m.ToString("00") + ":" + s.ToString("00");
     }
 }
