@@ -246,14 +246,14 @@ public class SaveData
         return (result);
     }
 
-    public static int GetAchievementState(int achiveId)
+    public static int GetAchievementState(int achievementId)
     {
-        return (PlayerPrefs.GetInt(AchievementStateSave + achiveId, 0));
+        return (PlayerPrefs.GetInt(AchievementStateSave + achievementId, 0));
     }
 
-    public static void SetAchievementState(int achiveId, int value)
+    public static void SetAchievementState(int achievementId, int value)
     {
-        PlayerPrefs.SetInt(AchievementStateSave + achiveId, value);
+        PlayerPrefs.SetInt(AchievementStateSave + achievementId, value);
     }
 
     public static float PlayTime
