@@ -14,7 +14,7 @@ public class DiamondTextSet : MonoBehaviour
     public ItemType itemType;
     [SerializeField]
     private Text uILabel;
-    private float nowDiamon;
+    private float shownCount;
     void OnValidate()
     {
         if (uILabel == null)
@@ -33,7 +33,7 @@ public class DiamondTextSet : MonoBehaviour
             uILabel.text = HaveNum().ToString();
         }
         // Starts at the real count so enabling shows no count-up.
-        nowDiamon = HaveNum();
+        shownCount = HaveNum();
         
     }
     void Update()
@@ -45,38 +45,33 @@ public class DiamondTextSet : MonoBehaviour
     }
     private void CoinCheck()
     {
-        if (nowDiamon < HaveNum())
+        if (shownCount < HaveNum())
         {
             // Step is 1 plus a tenth of the gap, e.g. 0 toward 100 moves by 11 first, then smaller
             // steps; clamped so it never overshoots.
-            nowDiamon += (1f + Mathf.Abs(Mathf.Abs(HaveNum()) - Mathf.Abs(nowDiamon)) / 10);
-            if (nowDiamon > HaveNum())
+            shownCount += (1f + Mathf.Abs(Mathf.Abs(HaveNum()) - Mathf.Abs(shownCount)) / 10);
+            if (shownCount > HaveNum())
             {
-                nowDiamon = HaveNum();
+                shownCount = HaveNum();
             }
         }
-        if (nowDiamon > HaveNum())
+        if (shownCount > HaveNum())
         {
-            nowDiamon -= (1f + Mathf.Abs(Mathf.Abs(HaveNum()) - Mathf.Abs(nowDiamon)) / 10);
-            if (nowDiamon < HaveNum())
+            shownCount -= (1f + Mathf.Abs(Mathf.Abs(HaveNum()) - Mathf.Abs(shownCount)) / 10);
+            if (shownCount < HaveNum())
             {
-                nowDiamon = HaveNum();
+                shownCount = HaveNum();
             }
         }
         // Shows the truncated whole number while easing.
-        uILabel.text = ((int)nowDiamon).ToString();
+        uILabel.text = ((int)shownCount).ToString();
     }
     private int HaveNum()
     {
-        int num = 0;
         if (itemType == ItemType.Coin)
         {
-            num = SaveData.Coin;
+            return SaveData.Coin;
         }
-        else
-        {
-            num = SaveData.Diamond;
-        }
-        return num;
+        return SaveData.Diamond;
     }
 }
