@@ -23,7 +23,7 @@ public class MainManager : MonoBehaviour
     //===========================================================
 
     [SerializeField] private GameObject loadingObject = default;
-    private Coroutine lodaingRoutine = default;
+    private Coroutine loadingRoutine = default;
 
     [SerializeField] private GameObject iOSManager = default;
 
@@ -116,7 +116,7 @@ public class MainManager : MonoBehaviour
         }
 
         //ユーザー登録 or データ見つからなかったら新規登録
-        ResisterAndLogin();
+        RegisterAndLogin();
 
         Language.SetLanguage(); // 言語取得する
         AdManager.Initialize();
@@ -172,7 +172,7 @@ public class MainManager : MonoBehaviour
                    InitializeFirebase(json.user.generateId);
 
 
-                   // An empty id from the server reports failure. ResisterAndLogin then shows the
+                   // An empty id from the server reports failure. RegisterAndLogin then shows the
                    // retry dialog.
                    if (!string.IsNullOrEmpty(json.user.generateId))
                    {
@@ -245,7 +245,7 @@ public class MainManager : MonoBehaviour
     /// <summary>
     /// ユーザー登録かログインに関する関数のまとめ
     /// </summary>
-    void ResisterAndLogin()
+    void RegisterAndLogin()
     {
         UserCheck
             (
@@ -457,19 +457,19 @@ public class MainManager : MonoBehaviour
         loadingObject.gameObject.SetActive(active);
         // Stops any earlier timeout, so each call restarts the timer instead of an old one hiding
         // the new overlay early.
-        if (lodaingRoutine != null)
+        if (loadingRoutine != null)
         {
-            StopCoroutine(lodaingRoutine);
-            lodaingRoutine = null;
+            StopCoroutine(loadingRoutine);
+            loadingRoutine = null;
         }
         if (active)
-            lodaingRoutine = StartCoroutine(LoadtingRoutine(timeOut));
+            loadingRoutine = StartCoroutine(LoadingRoutine(timeOut));
     }
 
     /// <summary>
     /// ローディングを閉じる
     /// </summary>
-    private IEnumerator LoadtingRoutine(float timeOut)
+    private IEnumerator LoadingRoutine(float timeOut)
     {
         // Hides the overlay after timeOut seconds (30 by default) even if no one turns it off.
         yield return new WaitForSeconds(timeOut);
@@ -554,9 +554,9 @@ public class MainManager : MonoBehaviour
     public void RetryCommunicationButton()
     {
         communicationFailureDialog.gameObject.SetActive(false);
-        // The overlay is hidden again by the callback in ResisterAndLogin, whatever the result.
+        // The overlay is hidden again by the callback in RegisterAndLogin, whatever the result.
         Loading(true);
-        ResisterAndLogin();
+        RegisterAndLogin();
     }
 
     /// <summary>

@@ -69,7 +69,7 @@ public class TitleManager : MonoBehaviour
 
     private void Start()
     {
-        DebugInitizlie();
+        DebugInitialize();
         StartCoroutine(GetScreenValue());
         Initialize();
         if (FirstTitleCheck)
@@ -292,7 +292,7 @@ public class TitleManager : MonoBehaviour
         loginBonusManager.Initialize();
     }
 
-    private void DebugInitizlie()
+    private void DebugInitialize()
     {
         debugParent.gameObject.SetActive(GameController.IsDebug);
         if (GameController.IsDebug)
