@@ -15,7 +15,7 @@ public class DialogOpenClose : MonoBehaviour
 	private Animator frameAnim;
 	private Animator backFilterAnim;
 	private bool closeFlg;
-	private bool tapedFlg;
+	private bool tappedFlg;
 	private float closeTimer = 1f;
 	[SerializeField]
 	private bool fast;
@@ -25,7 +25,7 @@ public class DialogOpenClose : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		tapedFlg = false;
+		tappedFlg = false;
 		closeFlg = false;
 		frame = gameObject.transform.Find("Frame").gameObject;
 		frameAnim = frame.GetComponent<Animator>();
@@ -88,7 +88,7 @@ public class DialogOpenClose : MonoBehaviour
 	private void End()
 	{
 		// Guards against repeated taps restarting the close animation and timer.
-		if (tapedFlg)
+		if (tappedFlg)
 		{
 			return;
 		}
@@ -107,7 +107,7 @@ public class DialogOpenClose : MonoBehaviour
 		{
 			closeTimer = closeTimer / 1.5f;
 		}
-		tapedFlg = true;
+		tappedFlg = true;
 	}
 
 	private void Update()

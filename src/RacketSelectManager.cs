@@ -83,7 +83,7 @@ public class RacketSelectManager : MonoBehaviour
         // At zero the button is re-enabled, which also stops the countdown.
         if (timeCount <= 0)
         {
-            LevelUpVidoActivesSet(true);
+            LevelUpVideoActivesSet(true);
         }
     }
 
@@ -215,7 +215,7 @@ public class RacketSelectManager : MonoBehaviour
             // With no saved watch time, the video is available at once.
             if(string.IsNullOrEmpty(setLookTime))
             {
-                LevelUpVidoActivesSet(true);
+                LevelUpVideoActivesSet(true);
                 return;
             }
             // Video becomes available one hour after the saved watch time, e.g. saved 10:15 and now
@@ -228,14 +228,14 @@ public class RacketSelectManager : MonoBehaviour
                 timeCount = (float)(saveTime - nowDateTime).TotalSeconds;
                 videoTimeCountText.text = TimeCheck.TimeStringCheck((int)timeCount);
             }
-            LevelUpVidoActivesSet(videoMove);
+            LevelUpVideoActivesSet(videoMove);
         }, () =>
         {
             levelUpVideoImage.gameObject.SetActive(false);
         });
     }
 
-    private void LevelUpVidoActivesSet(bool videoOn)
+    private void LevelUpVideoActivesSet(bool videoOn)
     {
         levelUpVideoImage.enabled = videoOn;
         videoCoolTimeImage.gameObject.SetActive(!videoOn);
@@ -279,7 +279,7 @@ public class RacketSelectManager : MonoBehaviour
         levelUpVideoImage.gameObject.SetActive(true);
         // Matches the one-hour cooldown in LevelUpVideoCheck.
         timeCount = 3600;
-        LevelUpVidoActivesSet(false);
+        LevelUpVideoActivesSet(false);
         racketLevelUpVideoConfirm.gameObject.SetActive(false);
         // History failures are ignored; the reward and watch time are already saved above.
         try
