@@ -284,11 +284,11 @@ public class GachaManager : MonoBehaviour {
 
         // Every listed racket gets the same share, truncated to three decimals. With 3 ids: 100 /
         // 3 = 33.3333 becomes 33.333%.
-        float oneProMethod = 100.0f / getRacketIds.Count;
+        float sharePercent = 100.0f / getRacketIds.Count;
 
-        oneProMethod = Mathf.Floor(oneProMethod * 1000) / 1000;
+        sharePercent = Mathf.Floor(sharePercent * 1000) / 1000;
 
-        string str = oneProMethod.ToString() + "%";
+        string str = sharePercent.ToString() + "%";
 
         int k = 0;
         for (int i = 0; i < getRacketIds.Count; i++) {
@@ -308,16 +308,16 @@ public class GachaManager : MonoBehaviour {
                 percentNodes.Add(obje);
             }
 
-            string galaName = string.Empty;
+            string racketName = string.Empty;
 
             // 日本語
             if (Language.NowLanguage == Language.LANGUAGE.Japanese)
-                galaName = racketMsts[MstData.RacketMstNumberFromId(getRacketIds[i])].nameJp;
+                racketName = racketMsts[MstData.RacketMstNumberFromId(getRacketIds[i])].nameJp;
             // 英語
             else
-                galaName = racketMsts[MstData.RacketMstNumberFromId(getRacketIds[i])].nameEn;
+                racketName = racketMsts[MstData.RacketMstNumberFromId(getRacketIds[i])].nameEn;
 
-            percentNodes[i].PercentSet(galaName, str);
+            percentNodes[i].PercentSet(racketName, str);
             percentNodes[i].gameObject.SetActive(true);
 
             k = i;
