@@ -78,10 +78,10 @@ public class SettingManager : MonoBehaviour {
         seSwitchChange.color = switchChangeColor[configSE];
     }
 
-    void BGMUiSet(int configSE) {
-        var x = (configSE == 1) ? switchCirclePosX : -switchCirclePosX;
+    void BGMUiSet(int configBGM) {
+        var x = (configBGM == 1) ? switchCirclePosX : -switchCirclePosX;
         bgmSwitchCircle.rectTransform.localPosition = new Vector3(x, 0, 0);
-        bgmSwitchChange.color = switchChangeColor[configSE];
+        bgmSwitchChange.color = switchChangeColor[configBGM];
     }
 
     public void SEChange() {
@@ -99,10 +99,10 @@ public class SettingManager : MonoBehaviour {
         SoundManager.ConfigSet();
     }
 
-    void NotificationUiSet(int configSE) {
-        var x = (configSE == 1) ? switchCirclePosX : -switchCirclePosX;
+    void NotificationUiSet(int configNotification) {
+        var x = (configNotification == 1) ? switchCirclePosX : -switchCirclePosX;
         notificationSwitchCircle.rectTransform.localPosition = new Vector3(x, 0, 0);
-        notificationSwitchChange.color = switchChangeColor[configSE];
+        notificationSwitchChange.color = switchChangeColor[configNotification];
     }
 
     public void NotificationChange() {
