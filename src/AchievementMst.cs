@@ -14,7 +14,7 @@ public class AchievementMst {
     public string achieveGuideJp;
     public string achieveGuideEn;
 
-    public AchievementMst(int id, RewardType rewardType, int rewardValue, AchieveType achieveType, int achieveValue , string missionGuideJp, string missionGuideEn )
+    public AchievementMst(int id, RewardType rewardType, int rewardValue, AchieveType achieveType, int achieveValue , string achieveGuideJp, string achieveGuideEn )
     {
         this.id = id;
         this.rewardType = rewardType;
@@ -22,8 +22,7 @@ public class AchievementMst {
         this.achieveType = achieveType;
         this.achieveValue = achieveValue;
 
-        // The mission-named parameters fill the achieve guide fields.
-        this.achieveGuideJp = missionGuideJp;
-        this.achieveGuideEn = missionGuideEn;
+        this.achieveGuideJp = achieveGuideJp;
+        this.achieveGuideEn = achieveGuideEn;
     }
 }
