@@ -21,7 +21,7 @@ public class ScrollSet : MonoBehaviour
         yield return null;
 
         // 一旦、移動タイプを変更　慣性を停止
-        ScrollRect.MovementType check = scrollRect.movementType;
+        ScrollRect.MovementType movementType = scrollRect.movementType;
         scrollRect.movementType = ScrollRect.MovementType.Clamped;
 
         // アイテムの座標からコンテンツ上の座標を出す。
@@ -47,7 +47,7 @@ public class ScrollSet : MonoBehaviour
         yield return null;
 
         // 移動タイプを戻す。
-        scrollRect.movementType = check;
+        scrollRect.movementType = movementType;
     }
 
     //横のScroll位置指定
@@ -63,7 +63,7 @@ public class ScrollSet : MonoBehaviour
         yield return null;
 
         // 一旦、移動タイプを変更　慣性を停止
-        ScrollRect.MovementType check = scrollRect.movementType;
+        ScrollRect.MovementType movementType = scrollRect.movementType;
         scrollRect.movementType = ScrollRect.MovementType.Clamped;
 
         // アイテムの座標からコンテンツ上の座標を出す。
@@ -134,7 +134,7 @@ public class ScrollSet : MonoBehaviour
         yield return null;
 
         // 移動タイプを戻す。
-        scrollRect.movementType = check;
+        scrollRect.movementType = movementType;
     }
 
     //縦のScroll位置指定
@@ -149,7 +149,7 @@ public class ScrollSet : MonoBehaviour
         yield return null;
 
         // 一旦、移動タイプを変更　慣性を停止
-        ScrollRect.MovementType check = scrollRect.movementType;
+        ScrollRect.MovementType movementType = scrollRect.movementType;
         scrollRect.movementType = ScrollRect.MovementType.Clamped;
 
         // アイテムの座標からコンテンツ上の座標を出す。
@@ -174,7 +174,7 @@ public class ScrollSet : MonoBehaviour
         yield return null;
 
         // 移動タイプを戻す。
-        scrollRect.movementType = check;
+        scrollRect.movementType = movementType;
     }
 
     //縦のScroll位置指定
@@ -189,7 +189,7 @@ public class ScrollSet : MonoBehaviour
         yield return null;
 
         // 一旦、移動タイプを変更　慣性を停止
-        ScrollRect.MovementType check = scrollRect.movementType;
+        ScrollRect.MovementType movementType = scrollRect.movementType;
         scrollRect.movementType = ScrollRect.MovementType.Clamped;
 
         // アイテムの座標からコンテンツ上の座標を出す。
@@ -255,7 +255,7 @@ public class ScrollSet : MonoBehaviour
         yield return null;
 
         // 移動タイプを戻す。
-        scrollRect.movementType = check;
+        scrollRect.movementType = movementType;
     }
 
     #endregion
