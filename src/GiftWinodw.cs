@@ -212,7 +212,7 @@ public class GiftWinodw : MonoBehaviour {
 		}
 		for ( int i = 0; i < dtoList.Count; i++ ) {
 			// 既存のindexをコピーする	
-			GiftIndex index = Instantiate(indexOriginal) as GiftIndex;
+			GiftIndex index = Instantiate(indexOriginal);
 			// The clone joins the template's parent. Its position is offset by the target list's
 			// current count, so rows stack in the order they are added.
 			index.transform.parent = indexOriginal.transform.parent;
