@@ -212,8 +212,7 @@ public class AchievementNode : MonoBehaviour
                 nowValue = SaveData.ShuttleHitCount;
                 break;
             case AchieveType.MedalCount:
-                var medalResult = SaveData.AllMedalCount();
-                nowValue = medalResult;
+                nowValue = SaveData.AllMedalCount();
                 break;
             case AchieveType.CoinGet:
                 nowValue = SaveData.GetCoinAllCount;

@@ -40,12 +40,7 @@ public class ReviewManager : MonoBehaviour
     {
         get
         {
-            bool flg = false;
-            if(Application.loadedLevelName == SceneName.Title.ToString())
-            {
-                flg = true;
-            }
-            return flg;
+            return Application.loadedLevelName == SceneName.Title.ToString();
         }
     }
 
