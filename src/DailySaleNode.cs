@@ -109,17 +109,17 @@ public class DailySaleNode : MonoBehaviour
             int level = SaveData.GetRacketLevel(itemId);
             // Stats grow once per level above 1, so a level-1 or unowned racket (level 0) shows
             // base stats. Example: level 3 gives power + risePower * 2.
-            int s = level - 1;
-            if (s < 0)
+            int riseCount = level - 1;
+            if (riseCount < 0)
             {
-                s = 0;
+                riseCount = 0;
             }
 
             // Gauges are scaled against 100, so a stat of 50 fills half the gauge.
-            GaugeAction.GaugeFilAamout(racketMst.power + racketMst.risePower * s, 100f, powerGauge);
-            GaugeAction.GaugeFilAamout(racketMst.speed + racketMst.riseSpeed * s, 100f, speedGauge);
-            GaugeAction.GaugeFilAamout(racketMst.stamina + racketMst.riseStamina * s, 100f, staminaGauge);
-            GaugeAction.GaugeFilAamout(racketMst.control + racketMst.riseControl * s, 100f, controlGauge);
+            GaugeAction.GaugeFilAamout(racketMst.power + racketMst.risePower * riseCount, 100f, powerGauge);
+            GaugeAction.GaugeFilAamout(racketMst.speed + racketMst.riseSpeed * riseCount, 100f, speedGauge);
+            GaugeAction.GaugeFilAamout(racketMst.stamina + racketMst.riseStamina * riseCount, 100f, staminaGauge);
+            GaugeAction.GaugeFilAamout(racketMst.control + racketMst.riseControl * riseCount, 100f, controlGauge);
 
             racketStatusCheck.Initialize(itemId);            
         }
