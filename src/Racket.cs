@@ -146,7 +146,7 @@ public class Racket : MonoBehaviour
     float swipeTime = 0f;
 
     //当たったかどうか
-    bool hitMoveCeck = false;
+    bool hitMoveCheck = false;
 
     //ラケットエリアの影
     [SerializeField]
@@ -321,7 +321,7 @@ public class Racket : MonoBehaviour
             RaycastHit hit = new RaycastHit();
             if (Physics.Raycast(r, out hit, Mathf.Infinity, shuttleLayer))
             {
-                hitMoveCeck = true;
+                hitMoveCheck = true;
             }
         }
         // Either releasing the button or reaching 0.2 s of swipe ends the swipe. A swipe that
@@ -330,9 +330,9 @@ public class Racket : MonoBehaviour
         {
             tapMoveCheck = false;
             //シャトルに当たったか
-            if (hitMoveCeck)
+            if (hitMoveCheck)
             {
-                hitMoveCeck = false;
+                hitMoveCheck = false;
                 //ラケットアクション再生
                 Vector3 upPos = canvasCamera.ScreenToWorldPoint(mousePos);
                 tapUpPos = upPos;
@@ -827,7 +827,7 @@ public class Racket : MonoBehaviour
         }
 
         tapMoveCheck = false;
-        hitMoveCeck = false;
+        hitMoveCheck = false;
         hitCheck = false;
         swipeTime = 0f;
         speedFastMiss = false;
@@ -903,7 +903,7 @@ public class Racket : MonoBehaviour
             racketNumber = SaveData.SelectRacketNumber;
             //IDの取得
             racketId = MstData.RacketIdFromMstNumber(racketNumber);
-            level = (int)SaveData.GetRacketLevel(racketId);
+            level = SaveData.GetRacketLevel(racketId);
             // Saved levels of zero or less are treated as level 1.
             if(level <= 0) { level = 1; }
 
@@ -1159,21 +1159,21 @@ public class Racket : MonoBehaviour
         // so a low reach keeps the swing low.
         hitShuttleY = Random.Range(1f, range);
         //ネット前の場合はノータイムで打てるようにする
-        float vecZ = 0;
+        float passingPointY = 0;
         if (isPlayer1)
         {
-            vecZ = gameController.ShuttlePassingPoints[1].position.y;
+            passingPointY = gameController.ShuttlePassingPoints[1].position.y;
         }
         else
         {
-            vecZ = gameController.ShuttlePassingPoints[0].position.y;
+            passingPointY = gameController.ShuttlePassingPoints[0].position.y;
         }
         // A high passing point on the other side moves the swing height up by 1, or 1.5 at 2.6 and
         // above. The result is capped at reach so the CPU can still get to it.
-        if (vecZ >= 2)
+        if (passingPointY >= 2)
         {
             hitShuttleY += 1f;
-            if (vecZ >= 2.6f)
+            if (passingPointY >= 2.6f)
             {
                 hitShuttleY += 0.5f;
             }
@@ -1314,10 +1314,7 @@ public class RacketInfomation
 
     public static float GetIdPower(int racketId, int level)
     {
-        float Power = 0;
-        float NumerPower = GetNumerPower(MstData.RacketMstNumberFromId(racketId), level);
-        Power = NumerPower;
-        return Power;
+        return GetNumerPower(MstData.RacketMstNumberFromId(racketId), level);
     }
     public static float GetNumerPower(int racketNumber, int level)
     {
@@ -1341,10 +1338,7 @@ public class RacketInfomation
 
     public static float GetIdSpeed(int racketId, int level)
     {
-        float Speed = 0;
-        float NumerSpeed = GetNumerSpeed(MstData.RacketMstNumberFromId(racketId), level);
-        Speed = NumerSpeed;
-        return Speed;
+        return GetNumerSpeed(MstData.RacketMstNumberFromId(racketId), level);
     }
     public static float GetNumerSpeed(int racketNumber, int level)
     {
@@ -1366,19 +1360,16 @@ public class RacketInfomation
 
     public static float GetIdStamina(int racketId, int level)
     {
-        float Stamina = 0;
-        float NumerStamina = GetNumerStamina(MstData.RacketMstNumberFromId(racketId), level);
-        Stamina = NumerStamina;
-        return Stamina;
+        return GetNumerStamina(MstData.RacketMstNumberFromId(racketId), level);
     }
     public static float GetNumerStamina(int racketNumber, int level)
     {
         float Stamina = 0;
         RacketMst racket = MstData.RacketMsts[racketNumber];
-        float derfaultStamina = racket.stamina;
+        float defaultStamina = racket.stamina;
         // Stamina is halved onto a scale starting at 50, and each level adds half the rise value.
         // Stamina 60 and rise 4 at level 3 gives 80 + 2 * 2 = 84.
-        float baseStamina = 50f + derfaultStamina / 2f;
+        float baseStamina = 50f + defaultStamina / 2f;
         if (level >= 2)
         {
             int riseStaminaCount = level - 1;
@@ -1395,10 +1386,7 @@ public class RacketInfomation
 
     public static float GetIdControl(int racketId, int level)
     {
-        float Control = 0;
-        float NumerControl = GetNumerControl(MstData.RacketMstNumberFromId(racketId), level);
-        Control = NumerControl;
-        return Control;
+        return GetNumerControl(MstData.RacketMstNumberFromId(racketId), level);
     }
     public static float GetNumerControl(int racketNumber, int level)
     {
