@@ -19,10 +19,10 @@ public class CpuThinking : MonoBehaviour
     private int[] aimPosZCheck = new int[3];
 
     /// <summary>
-    /// A serve flag set to true means a rally shot through AimCheck; false takes the fixed serve
-    /// aim.
+    /// A serveHit of true means the serve has been struck, so a rally shot through AimCheck; false
+    /// takes the fixed serve aim.
     /// </summary>
-    public void GetAimPos(Shuttle shuttle, int level, bool serve, bool isPlayer1, float passingPointLow, float passingPointNormal, float passingPointHigh, bool smashMiss, out Vector3 aimPos, out Vector3 passingPoin)
+    public void GetAimPos(Shuttle shuttle, int level, bool serveHit, bool isPlayer1, float passingPointLow, float passingPointNormal, float passingPointHigh, bool smashMiss, out Vector3 aimPos, out Vector3 passingPoint)
     {
         this.isPlayer1 = isPlayer1;
         this.smashMiss = smashMiss;
@@ -36,7 +36,7 @@ public class CpuThinking : MonoBehaviour
         }
 
         Vector3 targetPos = Vector3.zero;
-        if (serve)
+        if (serveHit)
         {
             targetPos = AimCheck(level, isPlayer1);
         }
@@ -44,14 +44,13 @@ public class CpuThinking : MonoBehaviour
         {
             targetPos = ServeCheck();
         }
-        Vector3 passingPoint = GetPassingPoint(level, targetPos, passingPointLow, passingPointNormal, passingPointHigh);
+        passingPoint = GetPassingPoint(level, targetPos, passingPointLow, passingPointNormal, passingPointHigh);
         oldAimPos = targetPos;
         // Depth is stored unsigned so the next shot compares it against the same 2 and 4 limits
         // for either side.
         oldAimPos.z = Mathf.Abs(oldAimPos.z);
 
         aimPos = targetPos;
-        passingPoin = passingPoint;
     }
 
     private Vector3 AimCheck(int level, bool isPlayer1)
