@@ -341,10 +341,10 @@ public class GameController : MonoBehaviour
                 GameRallyEnd(pointIsPlayer1);
                 break;
             case BattleType.Tutorial:
-                TutorialRalyEnd(pointIsPlayer1);
+                TutorialRallyEnd(pointIsPlayer1);
                 break;
             case BattleType.BonusMode:
-                BonusStageRalyEnd();
+                BonusStageRallyEnd();
                 break;
             default:
                 break;
@@ -393,10 +393,10 @@ public class GameController : MonoBehaviour
             player2.RallyEndAction();
         }
     }
-    private void TutorialRalyEnd(bool pointIsPlayer1)
+    private void TutorialRallyEnd(bool pointIsPlayer1)
     {
-        bool UserServe = false;
-        tutorialManager.TutorialCount(pointIsPlayer1, out UserServe);
+        bool clear = false;
+        tutorialManager.TutorialCount(pointIsPlayer1, out clear);
         bool nextServeIsPlayer1 = false;
         // Only the serve tutorial gives the player the serve; every other tutorial step has the
         // CPU serving.
@@ -410,7 +410,7 @@ public class GameController : MonoBehaviour
         }
         ServeSet(nextServeIsPlayer1, false);
     }
-    private void BonusStageRalyEnd()
+    private void BonusStageRallyEnd()
     {
         bool nextServeIsPlayer1 = false;
         // Bonus mode ends only at a rally boundary once the elapsed time reaches maxPlayTime, so
@@ -859,7 +859,7 @@ public class GameController : MonoBehaviour
 
         playEffect.MatchWonByEffe(winPlayerName);
         // Show the result panel only after the match-won animation has finished.
-        yield return new WaitForAnimation(playEffect.GetMatchWonBay, 0);
+        yield return new WaitForAnimation(playEffect.GetMatchWonBy, 0);
 
         result.ResultSet(winNumber, maxGameCount, player2.cpuId,
             ()=> 
@@ -978,7 +978,7 @@ public class GameController : MonoBehaviour
     private int getDiamond;
     private void SendHistory(int resultSend)
     {
-        int opponentName = 0;
+        int opponentId = 0;
         int racketId = MstData.RacketIdFromMstNumber(SaveData.SelectRacketNumber);
         string seller = racketId + "_" + SaveData.GetRacketLevel(racketId) + "_" + SaveData.GetRacketSkillLevel(racketId);
 
@@ -989,15 +989,15 @@ public class GameController : MonoBehaviour
             case BattleType.None:
                 break;
             case BattleType.FreeBattle:
-                opponentName = player2.cpuId;
+                opponentId = player2.cpuId;
                 //メダルの数
-                medalCountGet = SaveData.GetFreeBattleMedal(opponentName) - oldStageMedalSend;
+                medalCountGet = SaveData.GetFreeBattleMedal(opponentId) - oldStageMedalSend;
                 // Only medals gained this match, 0 to 3; a negative difference counts as 0.
                 medalCountGet = Mathf.Clamp(medalCountGet, 0, 3);
                 int allMedalCount = AllMedalCount();
 
                 int coinSet = SaveData.Coin;
-                JALNEDOR.GameHistory.InsertBattleFree(opponentName, resultSend, (int)playTime, SaveData.FreeLastSelectGameTime,
+                JALNEDOR.GameHistory.InsertBattleFree(opponentId, resultSend, (int)playTime, SaveData.FreeLastSelectGameTime,
                     oldStageMedalSend, medalCountGet, allMedalCount, coinSet - oldCoin, coinSet,seller, null, null);
                 // Diamonds are logged once per match and the counter cleared so a later send does
                 // not repeat them.
@@ -1022,7 +1022,7 @@ public class GameController : MonoBehaviour
         return allCount;
     }
 
-    #region DimondRing
+    #region DiamondRing
     private void DiamondRingIns()
     {
         DiamondRing instanceObject = Instantiate(diamondRingOriginal);

@@ -95,7 +95,7 @@ public class PlayEffect : MonoBehaviour
 	IEnumerator racketHitEffeEnd = null;
 
 	// マッチウォンバイエフェクト取得
-	public Animator GetMatchWonBay { get { return matchWonBy; } }
+	public Animator GetMatchWonBy { get { return matchWonBy; } }
 
 	// ユーザポイント演出
 	public void UserPointEffe()
