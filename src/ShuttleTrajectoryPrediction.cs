@@ -99,10 +99,10 @@ public class ShuttleTrajectoryPrediction : MonoBehaviour
         bool outCheck = false;
 
         // 角度をラジアンに変換
-        float rotateDeg = degAngle * Mathf.Deg2Rad;
+        float rotateRad = degAngle * Mathf.Deg2Rad;
 
         // 打つ方向
-        Vector3 strikeVec = new Vector3(0f, (power * Mathf.Sin(rotateDeg)), (power * (Mathf.Cos(rotateDeg))));
+        Vector3 strikeVec = new Vector3(0f, (power * Mathf.Sin(rotateRad)), (power * (Mathf.Cos(rotateRad))));
 
         // 移動する距離をリストに入れていく
         for (int i = 0; i < positionCountMax; i++)
@@ -255,8 +255,6 @@ public class ShuttleTrajectoryPrediction : MonoBehaviour
             degAngle = Mathf.Clamp(degAngle, 110f, 360 - 100f);
         }
 
-        int moveLi = 0;
-
         // Only a pass that met both checks, or the 300th pass, is drawn; every other pass recurses
         // with the adjusted power and angle.
         if ((zCheck && xCheck) || checkCount >= 300)
@@ -286,7 +284,6 @@ public class ShuttleTrajectoryPrediction : MonoBehaviour
                 trajectory.SetPosition(i, movePositonList[i]);
 
                 moveLastPoint = i;
-                moveLi = i + 1;
             }
         }
         else
@@ -313,7 +310,7 @@ public class ShuttleTrajectoryPrediction : MonoBehaviour
         float setN = time / Time.fixedDeltaTime;
 
         // 飛距離
-        float clacPosZ = (force.z
+        float calcPosZ = (force.z
             * Time.fixedDeltaTime
             * dragn
             * (1f - Mathf.Pow(dragn, setN))) / (1f - dragn);
@@ -334,12 +331,12 @@ public class ShuttleTrajectoryPrediction : MonoBehaviour
 
         // Scales sideways travel in step with forward travel so the arc heads toward aimPos.x;
         // aimPos.z equal to startPosition.z divides by zero.
-        float checkZ = (clacPosZ / (aimPos.z - startPosition.z));
+        float checkZ = (calcPosZ / (aimPos.z - startPosition.z));
 
         float checkX = (aimPos.x - startPosition.x) * checkZ;
 
         // 全ての向きを含んで計算
-        Vector3 calcPos = new Vector3(checkX, calcPosY, clacPosZ) + startPosition;
+        Vector3 calcPos = new Vector3(checkX, calcPosY, calcPosZ) + startPosition;
 
         return calcPos;
     }
