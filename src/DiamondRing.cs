@@ -27,8 +27,7 @@ public class DiamondRing : MonoBehaviour
         }
         // Random.Range with int arguments excludes the upper bound, so the +1 makes diaRangeMax
         // reachable; e.g. min 30, max 50 gives 30 to 50 inclusive.
-        int tempGetDiamondCount = Random.Range(diaRangeMin, diaRangeMax+1);
-        getDiamondCount = tempGetDiamondCount;
+        getDiamondCount = Random.Range(diaRangeMin, diaRangeMax+1);
 
 
         getRingAnimation.enabled = false;
