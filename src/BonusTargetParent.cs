@@ -71,7 +71,7 @@ public class BonusTargetParent : MonoBehaviour
         yield return new WaitForAnimation(nowTarget.TargetAnimator, 0);
         moveAnimator.enabled = true;
         // Type 0 moves at speed 1.0 and type 3 at 1.15.
-        moveAnimator.speed = 1f + 0.1f*((float)scoreType / 2f);
+        moveAnimator.speed = 1f + 0.1f*(scoreType / 2f);
     }
 
     public void Vanish()
