@@ -18,10 +18,10 @@ public class FreeGameTimeNode : MonoBehaviour
     {
         this.gameTimeNum = gameTimeNum;
         FreeBattleMst freeBattleMst = MstData.FreeBattleMsts[gameTimeNum];
-        int getMedalCont = freeBattleMst.pointCount;
-        int maxRallyCont = freeBattleMst.gameCount;
-        // The "60" text takes the medal count as argument 0 and the game count as argument 1.
-        gameTimeTaxt.text = string.Format(Localization.GetText("60"), getMedalCont, maxRallyCont);
+        int pointCount = freeBattleMst.pointCount;
+        int gameCount = freeBattleMst.gameCount;
+        // The "60" text takes the point count as argument 0 and the game count as argument 1.
+        gameTimeTaxt.text = string.Format(Localization.GetText("60"), pointCount, gameCount);
   
     }
 
