@@ -116,10 +116,10 @@ public class DailySaleNode : MonoBehaviour
             }
 
             // Gauges are scaled against 100, so a stat of 50 fills half the gauge.
-            GaugeAction.GaugeFilAamout(racketMst.power + racketMst.risePower * s, 100f, powerGauge);
-            GaugeAction.GaugeFilAamout(racketMst.speed + racketMst.riseSpeed * s, 100f, speedGauge);
-            GaugeAction.GaugeFilAamout(racketMst.stamina + racketMst.riseStamina * s, 100f, staminaGauge);
-            GaugeAction.GaugeFilAamout(racketMst.control + racketMst.riseControl * s, 100f, controlGauge);
+            GaugeAction.GaugeFillAmount(racketMst.power + racketMst.risePower * s, 100f, powerGauge);
+            GaugeAction.GaugeFillAmount(racketMst.speed + racketMst.riseSpeed * s, 100f, speedGauge);
+            GaugeAction.GaugeFillAmount(racketMst.stamina + racketMst.riseStamina * s, 100f, staminaGauge);
+            GaugeAction.GaugeFillAmount(racketMst.control + racketMst.riseControl * s, 100f, controlGauge);
 
             racketStatusCheck.Initialize(itemId);            
         }

@@ -14,14 +14,14 @@ public class GaugeAction
     /// <param name="status"></param>
     /// <param name="maxStatus"></param>
     /// <param name="statusGauge"></param>
-    public static void GaugeFilAamout(float status,float maxStatus,Image statusGauge)
+    public static void GaugeFillAmount(float status,float maxStatus,Image statusGauge)
     {
         float percent = 0f;
 
         // maxStatus of 0 gives infinity or NaN before clamping.
         percent = status / maxStatus;
 
-        FillAmoutSet(percent, statusGauge);
+        FillAmountSet(percent, statusGauge);
     }
 
     /// <summary>
@@ -31,13 +31,13 @@ public class GaugeAction
     /// <param name="maxStatus"></param>
     /// <param name="statusGauge"></param>
     /// <param name="outPercent"></param>
-    public static void GaugeFilAamout(float status, float maxStatus, Image statusGauge, out float outPercent)
+    public static void GaugeFillAmount(float status, float maxStatus, Image statusGauge, out float outPercent)
     {
         float percent = 0f;
 
         percent = status / maxStatus;
 
-        FillAmoutSet(percent, statusGauge);
+        FillAmountSet(percent, statusGauge);
 
         outPercent = percent;
     }
@@ -79,11 +79,11 @@ public class GaugeAction
 
         percent = status / maxStatus;
 
-        FillAmoutSet(percent, statusGauge);
+        FillAmountSet(percent, statusGauge);
 
         percent = checkStatus / maxStatus;
 
-        FillAmoutSet(percent, checkStatusGauge);
+        FillAmountSet(percent, checkStatusGauge);
     }
 
     /// <summary>
@@ -91,7 +91,7 @@ public class GaugeAction
     /// </summary>
     /// <param name="percent"></param>
     /// <param name="setGauge"></param>
-    private static void FillAmoutSet(float percent,Image setGauge)
+    private static void FillAmountSet(float percent,Image setGauge)
     {
         // Fill is clamped to 0..1, so status above max shows as full.
         percent = Mathf.Clamp(percent, 0f, 1f);

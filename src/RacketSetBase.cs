@@ -102,9 +102,9 @@ public class RacketSetBase : MonoBehaviour
         stamina = racketMst.stamina + (racketMst.riseStamina * data);
         control = racketMst.control + (racketMst.riseControl * data);
 
-        GaugeAction.GaugeFilAamout(power, maxStatus, powerMeter);
-        GaugeAction.GaugeFilAamout(speed, maxStatus, speedMeter);
-        GaugeAction.GaugeFilAamout(stamina, maxStatus, staminaMeter);
-        GaugeAction.GaugeFilAamout(control, maxStatus, controlMeter);
+        GaugeAction.GaugeFillAmount(power, maxStatus, powerMeter);
+        GaugeAction.GaugeFillAmount(speed, maxStatus, speedMeter);
+        GaugeAction.GaugeFillAmount(stamina, maxStatus, staminaMeter);
+        GaugeAction.GaugeFillAmount(control, maxStatus, controlMeter);
     }
 }
